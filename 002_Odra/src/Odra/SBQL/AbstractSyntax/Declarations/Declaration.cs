@@ -1,0 +1,10 @@
+namespace Odra.SBQL.AbstractSyntax.Declarations {
+
+	public abstract class Declaration : AbstractSyntaxTree {
+
+		public Declaration() {
+		}
+
+	}
+
+}

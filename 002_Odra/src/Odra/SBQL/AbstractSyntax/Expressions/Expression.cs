@@ -1,0 +1,14 @@
+using Odra.Exceptions;
+
+namespace Odra.SBQL.AbstractSyntax.Expressions {
+
+	// Expression
+
+	public abstract class Expression : AbstractSyntaxTree {
+
+		public Expression() {
+		}
+
+	}
+
+}

@@ -1,0 +1,26 @@
+using System;
+using Odra.SBQL.AbstractSyntax.Terminals;
+
+namespace Odra.SBQL.AbstractSyntax.Expressions
+{
+	/// <summary>
+	/// Summary description for UnaryExpression.
+	/// </summary>
+	public class UnaryExpression : Expression
+	{
+		public Expression E;
+		public Operator O;
+
+		public UnaryExpression(Expression e, Operator o)
+		{
+			E=e;
+			O=o;
+			E.Parent=this;
+		}
+
+		public override object Accept(IASTVisitor visitor, Object attr)
+		{
+			return visitor.Visit(this,attr);
+		}
+	}
+}

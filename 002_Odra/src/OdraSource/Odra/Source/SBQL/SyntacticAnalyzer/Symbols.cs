@@ -1,0 +1,46 @@
+namespace Odra.SBQL.SyntacticAnalyzer
+{
+	public class Symbols
+	{
+		public const int
+			LOWER = 24, 
+			COMMA = 20, 
+				BOOLEAN_LITERAL = 5, 
+				STRING_LITERAL = 3, 
+				WHERE = 18, 
+				COLON = 8, 
+				GREATEREQUALS = 25, 
+				JOIN = 19, 
+				OR = 37, 
+				DOT = 17, 
+				IN = 36, 
+				EQUALS = 16, 
+				DIVIDE = 12, 
+				ASSIGN = 29, 
+				RETURN = 32, 
+				PROCEDURE = 31, 
+				RCURLY = 22, 
+				DELETE = 34, 
+				IDENTIFIER = 6, 
+				EOF = 0, 
+				AS = 27, 
+				RPAREN = 15, 
+				GREATER = 23, 
+				INSERT = 35, 
+				AND = 38, 
+				LPAREN = 14, 
+				SEMICOLON = 7, 
+				DOUBLE_LITERAL = 4, 
+				CREATE = 30, 
+				INTEGER_LITERAL = 2, 
+				MINUS = 10, 
+				PLUS = 9, 
+				TIMES = 11, 
+				LOWEREQUALS = 26, 
+				MODULO = 13, 
+				LCURLY = 21, 
+				CLASS = 33, 
+			error = 1, 
+		GROUP = 28;
+	}
+}

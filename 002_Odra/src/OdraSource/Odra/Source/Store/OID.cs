@@ -1,0 +1,42 @@
+using System;
+using Odra.SBQL.QueryResult;
+
+namespace Odra.Store
+{
+	[Serializable]
+	public class OID
+	{
+		public int ID;
+		public DataStore Store;
+
+		public OID(DataStore store, int id)
+		{
+			this.Store = store;
+			ID = id;
+		}
+
+		public bool Equals(OID oid)
+		{
+			return (oid.ID == this.ID && oid.Store == this.Store);
+		}
+
+		public Result DereferenceToResult()
+		{ 
+			switch(this.Store.RetrieveObjectTypeId(this))
+			{
+				case DataStore.BOOLEAN_OBJECT:
+					return new BooleanResult(this.Store.RetrieveBooleanObjectValue(this));
+				case DataStore.DOUBLE_OBJECT:
+					return new DoubleResult(this.Store.RetrieveDoubleObjectValue(this));
+				case DataStore.INTEGER_OBJECT:
+					return new IntegerResult(this.Store.RetrieveIntegerObjectValue(this));
+				case DataStore.REFERENCE_OBJECT:
+					return new ReferenceResult(this.Store.RetrieveReferenceObjectValue(this));
+				case DataStore.STRING_OBJECT:
+					return new StringResult(this.Store.RetrieveStringObjectValue(this));
+				default:
+					return new ReferenceResult(this);
+			}
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+
+namespace Odra.SBQL.QueryResult
+{
+	/// <summary>
+	/// Extends the CollectionResult class to represent a bag result.
+	/// </summary>
+	public class BagResult : CollectionResult
+	{
+		/// <summary>
+		/// Implements a default constructor.
+		/// </summary>
+		public BagResult() : base() { }
+
+		/// <summary>
+		/// Implements a copy onstructor.
+		/// </summary>
+		public BagResult(CollectionResult col) : base(col) { }
+
+		/// <summary>
+		/// Implements a constructor that creates a collection with one single result.
+		/// </summary>
+		public BagResult(SingleResult initval) : base(initval) { }
+
+		/// <summary>
+		/// Tests for the equality of two bags.
+		/// </summary>
+		public override bool Equals(Result res)
+		{
+			if (!(res is BagResult)) return false;
+			BagResult bagjr = (BagResult) res;
+			if (bagjr.CountValues()!=this.CountValues()) return false;
+			for (int i=0;i<bagjr.CountValues();i++)
+			{
+				Result res1 = bagjr.GetValueAt(i);
+				Result res2 = this.GetValueAt(i);
+				if (!res1.Equals(res2)) return false;
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Configuration;
+using System.Drawing;
+
+namespace com.mt.AbstractDatabase2.SQLServWrapper
+{
+	/// <summary>
+	/// Represents a sql server database.
+	/// </summary>
+	public class SQLSerWrapper : AdWrapper
+	{
+		private SqlConnection activeConnection;
+		private IList 	classes;
+		private IList 	associations;
+		private String 	dbHost;
+		private String 	dbName;
+
+		public SQLSerWrapper()
+		{}
+
+		public String Name
+		{
+			get { return "SQLServer"; }
+		}
+
+		/// <summary>
+		/// Opens a connection and parses the metadata from SQL Server 
+		/// database.
+		/// </summary>
+		/// <param name="string dbHost">Name of the host.</param>
+		/// <param name="string dbName">Name of the database.</param>
+		/// <param name="string Login">Login name of user.</param>
+		/// <param name="string Password">Login password.</param>
+		public
+		void Open(string dbHost, string dbName, string Login, string Password)
+		{
+			this.dbHost = dbHost;
+			this.dbName = dbName;
+
+			String connectionString = "Data Source=" + dbHost +
+				"; Integrated Security=SSPI;" +
+				"Initial Catalog=" + dbName;
+
+			Trace.WriteLine("Opening...");
+			activeConnection = new SqlConnection(connectionString);
+			activeConnection.Open();
+			ReadMetadata();
+			Trace.WriteLine(activeConnection.ServerVersion);
+			Trace.WriteLine("Opening...done");
+
+		}
+
+		 public
+		 void ReloadConfigFile(String fileName)
+		{
+		}
+	
+		public
+		IList GetClassesID( AdUniqueID id)
+		{
+			return (IList) null;
+		}
+		/// <summary>
+		/// Creates an ADO.NET dataadapter and retrieves the names of tables from 
+		/// INFORMATION_SCHEMA
+		/// after creating an ADO.NET dataset. After process is completed, it iterates over 
+		/// each table in order to retrieve fields for each class object it creates.
+		/// </summary>
+		private void ReadMetadata()
+		{
+			if (activeConnection == null)
+				throw new Exception("Failed to read metadata. " +
+					"Open the db first!");
+
+			SqlDataAdapter dataAdapter = new SqlDataAdapter("SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' ORDER BY TABLE_TYPE", activeConnection);
+			DataTable myTable = new DataTable();
+			dataAdapter.Fill(myTable);
+			DataSet ds = new DataSet();
+			SqlDataAdapter da = new SqlDataAdapter();
+
+			classes = new ArrayList();
+			String className;
+			AdClass classObj;
+			foreach (DataRow row in myTable.Rows)
+			{
+				className=(string) row["TABLE_NAME"];
+				classObj = new SSClass(activeConnection, className);
+				classes.Add(classObj);
+			}
+			readAssociations();
+		}
+
+		/// <summary>
+		/// Reads the associations between the classes from the configuration 
+		/// section of the database.
+		/// </summary>		
+		private void readAssociations()
+		{
+			associations = new ArrayList();
+			IDictionary map = (IDictionary)ConfigurationSettings.GetConfig("SQLServerWrapperGroup/AssociationsSection/Database_" + dbName);
+			String stringValue = (String)map["numberOfAssociations"];
+			int numberOfAssociations = Convert.ToInt32(stringValue);
+			for (int i = 0; i < numberOfAssociations; i++)
+			{
+				stringValue = (String)map["association_" + i + "_SourceTable"];
+				AdUniqueID sourceClassID = getClassID(stringValue);
+				stringValue = (String)map["association_" + i + "_TargetTable"];
+				AdUniqueID targetClassID = getClassID(stringValue);
+				AdAssociation association = new SSAssociation(
+				sourceClassID, targetClassID,
+				(String)map["association_" + i + "_SourceKey"],
+				(String)map["association_" + i + "_TargetKey"],
+				null, // reverse association
+				(String)map["association_" + i + "_Name"], (String)map["association_" + i + "_Comment"]);
+				associations.Add(association);
+			}
+		}
+
+		private AdUniqueID getClassID(String className)
+		{
+			foreach (AdClass c in classes)
+				if (c.Name.Equals(className))
+					return c.UniqueID;
+			throw new Exception("Unable to find id for class " + className);
+		}
+		public Image DefaultIcon
+		{
+			get { return (Image)null; }
+		}
+
+		public Image DefaultIconForObjects
+		{
+			get { return (Image)null; }
+		}
+
+		public AdMetaData MetaData
+		{
+			get { return null; }
+		}
+
+		public
+		Int32 LocalItemSize
+		{
+			get { return -1; }
+		}
+
+		public
+		void CleanUp()
+		{
+			if (activeConnection != null)
+			{
+				activeConnection.Close();
+				activeConnection = null;
+			}
+		}
+
+		public
+		Int32 GetNumberOfObjects(AdUniqueID classUniqueID)
+		{
+			return -1;
+		}
+
+		public
+		IList GetAllObjects(AdUniqueID UniqueID,
+			Boolean withAttributes,
+			Int32 DesirableDeep,
+			ref int ReturnedDeep,
+			Int32 MaximumNumberOfObjects)
+		{
+			return (IList)null;
+		}
+		public
+		AdObject GetObject(AdUniqueID id)
+		{
+			return (AdObject)null;
+		}
+
+		public
+		IList GetLabels(IList UniqueIDs)
+		{
+			return (IList)null;
+		}
+
+		public
+		IList GetObjectsIDs(AdCriterion Criterion)
+		{
+			return (IList)null;
+		}
+
+		public
+		IList GetObjectsIDs(IList IDs, AdCriterion Criterion)
+		{
+			return (IList)null;
+		}
+
+		public
+		AdUniqueID GetClassID(AdUniqueID objectID)
+		{
+			return (AdUniqueID)null;
+		}
+
+		public
+		void UpdateObjectWithValues(AdObject o)
+		{
+		}
+
+		public
+		AdItem GetLocalItem(AdUniqueID ID)
+		{
+			return (AdItem)null;
+		}
+
+		public
+		IList GetObjectsIDs(IList IDs, AdAssociation Association)
+		{
+			return (IList)null;
+		}
+
+		public
+		void ClearUserObjectForLocalObjects()
+		{
+		}
+
+		public
+		void ClearUserObjectForLocalLinks()
+		{
+		}
+
+		public
+		void ClearUserObjectForLocalAttributeValues()
+		{
+		}
+
+		public
+		void ClearLocalItems()
+		{
+		}
+
+		public
+		Stream GetUserData(String userLogin, String userPass)
+		{
+			return (Stream)null;
+		}
+
+		public
+		void SetUserData(String userLogin,
+						   String userPass,
+						   Stream data,
+						   Boolean createNewUser)
+		{
+		}
+
+		public
+		Boolean IsUserDataExist(String userLogin, String userPass)
+		{
+			return false;
+		}
+	};
+}
