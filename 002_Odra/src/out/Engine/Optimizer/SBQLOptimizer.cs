@@ -2,6 +2,7 @@ using Odra.SBQL.AbstractSyntax;
 using Odra.SBQL.AbstractSyntax.Expressions;
 using Odra.SBQL.AbstractSyntax.Statements;
 using Odra.SBQL.QuerySignature;
+using Terminals = Odra.SBQL.AbstractSyntax.Terminals;
 
 
 namespace Odra.SBQL.Engine.Optimizer

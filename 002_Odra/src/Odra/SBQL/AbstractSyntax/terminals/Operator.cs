@@ -23,6 +23,8 @@ namespace Odra.SBQL.AbstractSyntax.Terminals
 		public const int IN=13;
 		public const int AND=14;
 		public const int OR=15;
+		public const int NOTEQUALS=16;
+		public const int UNION=17;
 
 		public short V;
 
@@ -32,7 +34,8 @@ namespace Odra.SBQL.AbstractSyntax.Terminals
 													  ">","<",">=","<=",
 													  "%",
 													  "in",
-													  "and","or"
+													  "and","or",
+													  "<>","union"
 												  };
 		#endregion members
 		#region constructors

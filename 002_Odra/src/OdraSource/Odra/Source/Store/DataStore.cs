@@ -319,7 +319,8 @@ namespace Odra.Store
 			CREATE_UNDER = 1,
 			CREATE_AFTER = 2,
 			CREATE_BEFORE = 3,
-			DELETE = 4;
+			DELETE = 4,
+			HAS_ATTRIBUTE_KIND = CREATE_UNDER;
 
 		[NonSerialized] public const int
 			INTEGER_OBJECT = 1,

@@ -41,6 +41,8 @@ namespace Odra.SBQL.SyntacticAnalyzer
 				LCURLY = 21, 
 				CLASS = 33, 
 			error = 1, 
+			NOT_EQUALS = 39, 
+			UNION = 40, 
 		GROUP = 28;
 	}
 }
