@@ -283,6 +283,66 @@ namespace Odra.Debug.Printers
 		}
 		
 
+		public override object Visit(InExpression expr, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(expr.NodeID) + " " + GetParentNodeInfo(expr) + " " + attr +
+				"InExpression " + GetSignatureInfo(expr) + GetSourceInfo(expr));
+			expr.E1.Accept(this, " " + attr);
+			expr.E2.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(CreateProcedureExpression expr, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(expr.NodeID) + " " + GetParentNodeInfo(expr) + " " + attr +
+				"CreateProcedureExpression " + GetSignatureInfo(expr) + GetSourceInfo(expr));
+			expr.D.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(ProcedureDeclaration decl, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(decl.NodeID) + " " + GetParentNodeInfo(decl) + " " + attr +
+				"ProcedureDeclaration (" + decl.H.I.V + ")" + GetSourceInfo(decl));
+			decl.S.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(ReturnStatement stmt, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(stmt.NodeID) + " " + GetParentNodeInfo(stmt) + " " + attr + "ReturnStatement");
+			stmt.E.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(EmptyExpression expr, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(expr.NodeID) + " " + GetParentNodeInfo(expr) + " " + attr +
+				"EmptyExpression " + GetSignatureInfo(expr));
+			return null;
+		}
+
+		public override object Visit(SingleActualParameter par, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(par.NodeID) + " " + GetParentNodeInfo(par) + " " + attr + "SingleActualParameter");
+			par.E.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(ActualParameterSequence par, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(par.NodeID) + " " + GetParentNodeInfo(par) + " " + attr + "ActualParameterSequence");
+			par.P1.Accept(this, " " + attr);
+			par.P2.Accept(this, " " + attr);
+			return null;
+		}
+
+		public override object Visit(EmptyActualParameterSequence par, object attr)
+		{
+			this.Console.WriteLine(GetNodeIDInfo(par.NodeID) + " " + GetParentNodeInfo(par) + " " + attr + "EmptyActualParameterSequence");
+			return null;
+		}
+
 		private string GetSignatureInfo(Expression expr)
 		{
 			string info = null;
@@ -317,7 +377,7 @@ namespace Odra.Debug.Printers
 			return " (source: " + tree.Line + ", " + tree.Column + ")";
 		}
 
-		private string GetParentNodeInfo(Expression expr)
+		private string GetParentNodeInfo(AbstractSyntaxTree expr)
 		{
 			return (expr.Parent == null) ? "NoP" : expr.Parent.NodeID.ToString().PadLeft(3, ' ');
 		}

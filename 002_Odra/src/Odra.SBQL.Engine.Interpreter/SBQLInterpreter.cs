@@ -107,7 +107,13 @@ namespace Odra.SBQL.Engine.Interpreter
             }
 
             if (proc == null) throw new InterpreterException("Cannot run procedure " + expr.I.V, expr.Line, expr.Column);
+
+            // bind the arguments, evaluated by P1 in order, to the formal parameters' names
+            IdTable.OpenScope();
+            for (int i = callfpars.Count - 1; i >= 0; i--)
+                IdTable.Enter(((SingleFormalParameter)callfpars[i]).I1.V, Qres.Pop());
             proc.S.Accept(this, null);
+            IdTable.CloseScope();
 
             return null;
         }
@@ -149,9 +155,37 @@ namespace Odra.SBQL.Engine.Interpreter
             return null;
         }
 
-        public override object Visit(SingleActualParameter expr, object attr) { return null; }
+        public override object Visit(SingleActualParameter expr, object attr)
+        {
+            expr.E.Accept(this, null);
+            return null;
+        }
 
-        public override object Visit(ActualParameterSequence expr, object attr) { return null; }
+        public override object Visit(ActualParameterSequence expr, object attr)
+        {
+            expr.P1.Accept(this, null);
+            expr.P2.Accept(this, null);
+            return null;
+        }
+
+        public override object Visit(UnaryExpression expr, object attr)
+        {
+            expr.E.Accept(this, null);
+            return null;
+        }
+
+        public override object Visit(BinaryExpression expr, object attr)
+        {
+            // union: the only operator left uncompiled, as it works on collections
+            expr.E1.Accept(this, null);
+            expr.E2.Accept(this, null);
+            Result opres2 = Qres.Pop();
+            BagResult res = Qres.Pop().ToBagResult();
+            foreach (Result res2 in opres2.ToBagResult())
+                res.AddValue(res2);
+            Qres.Push(res);
+            return null;
+        }
 
         public override object Visit(CreateProcedureExpression expr, object attr)
         {
@@ -435,6 +469,18 @@ namespace Odra.SBQL.Engine.Interpreter
                 case /*OP_EQUAL_STRING*/ 18:
                     Qres.Push(new BooleanResult(((StringResult)op1).Value.Equals(((StringResult)op2).Value)));
                     return null;
+                case /*OP_NOT_EQUAL_STRING*/ 26:
+                    Qres.Push(new BooleanResult(!((StringResult)op1).Value.Equals(((StringResult)op2).Value)));
+                    return null;
+                case /*OP_NOT_EQUAL_REAL*/ 27:
+                    Qres.Push(new BooleanResult(((DoubleResult)op1).Value != ((DoubleResult)op2).Value));
+                    return null;
+                case /*OP_NOT_EQUAL_BOOL*/ 28:
+                    Qres.Push(new BooleanResult(((BooleanResult)op1).Value != ((BooleanResult)op2).Value));
+                    return null;
+                case /*OP_NOT_EQUAL_INT*/ 29:
+                    Qres.Push(new BooleanResult(((IntegerResult)op1).Value != ((IntegerResult)op2).Value));
+                    return null;
                 case /*OP_DIVIDE_INT*/ 7:
                     Qres.Push(new DoubleResult((double)((IntegerResult)op1).Value / (double)((IntegerResult)op2).Value));
                     return null;
@@ -474,6 +520,9 @@ namespace Odra.SBQL.Engine.Interpreter
                     break;
                 case 2:
                     res = new DoubleResult(ObjectStore.RetrieveDoubleObjectValue(opres.Value));
+                    break;
+                case 7:
+                    res = new BooleanResult(ObjectStore.RetrieveBooleanObjectValue(opres.Value));
                     break;
                 case 6:
                     throw new ImplementationException("Under construction.");

@@ -122,6 +122,7 @@ namespace Odra.SBQL.Engine.TypeChecker
             if (typeBinding.Count == 0 || !(typeBinding[0] is TypeDenoter))
                 throw new Exceptions.TypeCheckerException("Unknown procedure argument type " + decl.I2.V, decl.Line, decl.Column);
             decl.T = (TypeDenoter)typeBinding[0];
+            IdTable.Enter(decl.I1.V, new ValueSignature(decl.T));
 
             return null;
         }
@@ -141,12 +142,14 @@ namespace Odra.SBQL.Engine.TypeChecker
             }
 
             // Pushing the formal parameters on the env stack will effectively put them in the procedure's scope
+            IdTable.OpenScope();
             if (decl.H.P != null)
                 decl.H.P.Accept(this, null);
 
             // Check statement:
 
             decl.S.Accept(this, null);
+            IdTable.CloseScope();
 
             return null;
         }
@@ -231,7 +234,6 @@ namespace Odra.SBQL.Engine.TypeChecker
             else ret.ToSingle();
 
             expr.Signature = ret;
-            expr.LowerScope = expr.UpperScope = IdTable.Scope + 1;
             return ret;
         }
 
@@ -333,6 +335,15 @@ namespace Odra.SBQL.Engine.TypeChecker
             Signature leftSig = (Signature)expr.E1.Accept(this, null);
             Signature rightSig = (Signature)expr.E2.Accept(this, null);
 
+            if (expr.O.V == AbstractSyntax.Terminals.Operator.UNION)
+            {
+                VariantSignature union = new VariantSignature(leftSig);
+                union.AddValue(rightSig);
+                union.SetBag(true);
+                expr.Signature = union;
+                return union;
+            }
+
             // Unpack binder
             for (; leftSig is BinderSignature; leftSig = ((BinderSignature)leftSig).Value) ;
             for (; rightSig is BinderSignature; rightSig = ((BinderSignature)rightSig).Value) ;
@@ -429,6 +440,35 @@ namespace Odra.SBQL.Engine.TypeChecker
             }
 
             expr.Signature = new ValueSignature(opDecl.Result);
+            return expr.Signature;
+        }
+
+        public override object Visit(UnaryExpression expr, object attr)
+        {
+            Signature sig = (Signature)expr.E.Accept(this, null);
+            for (; sig is BinderSignature; sig = ((BinderSignature)sig).Value) ;
+
+            int line = expr.E.Line; int column = expr.E.Column;
+            if (sig.IsCollection())
+            {
+                expr.ReplaceChild(expr.E, new ToSingleExpression(expr.E));
+                expr.E.Signature = (Signature)sig.Clone();
+                expr.E.Signature.ToSingle();
+                expr.E.SetPos(line, column);
+                sig = expr.E.Signature;
+            }
+            if (sig is ReferenceSignature)
+            {
+                expr.ReplaceChild(expr.E, new DereferenceExpression(expr.E));
+                expr.E.Signature = InferDereferencedSignature(((ReferenceSignature)sig).Value);
+                expr.E.SetPos(line, column);
+                sig = expr.E.Signature;
+            }
+
+            if (!(sig is ValueSignature) || !(((ValueSignature)sig).ValueType is IntegerTypeDenoter || ((ValueSignature)sig).ValueType is RealTypeDenoter))
+                throw new Exceptions.TypeCheckerException("Operator '" + expr.O.Spell() + "' cannot be applied to a non-numeric operand", expr.Line, expr.Column);
+
+            expr.Signature = new ValueSignature(((ValueSignature)sig).ValueType);
             return expr.Signature;
         }
 
@@ -738,6 +778,13 @@ namespace Odra.SBQL.Engine.TypeChecker
             IdTable.Enter("=", StdEnvironment.EqualsBoolBoolDecl);
             IdTable.Enter("=", StdEnvironment.EqualsIntRealDecl);
             IdTable.Enter("=", StdEnvironment.EqualsRealIntDecl);
+
+            IdTable.Enter("<>", StdEnvironment.NotEqualsIntIntDecl);
+            IdTable.Enter("<>", StdEnvironment.NotEqualsRealRealDecl);
+            IdTable.Enter("<>", StdEnvironment.NotEqualsStrStrDecl);
+            IdTable.Enter("<>", StdEnvironment.NotEqualsBoolBoolDecl);
+            IdTable.Enter("<>", StdEnvironment.NotEqualsIntRealDecl);
+            IdTable.Enter("<>", StdEnvironment.NotEqualsRealIntDecl);
 
         }
 

@@ -81,6 +81,7 @@ namespace Odra.Debug.Printers {
 						break;
 					}
 					case 7 : {
+						Console.WriteLine(indend + pre + id.Store.RetrieveBooleanObjectValue(id) + post);
 						break;
 					}
 					case 6 : {

@@ -25,7 +25,12 @@ namespace Odra.SBQL.QueryResult
 		/// </summary>
 		public override bool Equals(Result res)
 		{
-			if (!(res is ReferenceResult)) return false;
+			if (!(res is ReferenceResult))
+			{
+				// a stored simple value equals a value
+				Result value = Value.DereferenceToResult();
+				return !(value is ReferenceResult) && value.Equals(res);
+			}
 			ReferenceResult r = (ReferenceResult) res;
 			return (r.Value.Equals(this.Value));
 		}

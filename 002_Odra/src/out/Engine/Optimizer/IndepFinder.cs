@@ -148,5 +148,26 @@ namespace Odra.SBQL.Engine.Optimizer
         {
             return CheckBinExprIndep(expr, expr.E1, expr.E2, null);
         }
+
+        public override object Visit(UnaryExpression expr, object attr)
+        {
+            return expr.E.Accept(this, null);
+        }
+
+        public override object Visit(EmptyExpression expr, object attr)
+        {
+            return new IndepOutput(null, false, false);
+        }
+
+        // a procedure call is evaluated where it stands: it may use its environment and change the store
+        public override object Visit(ParamProcCallExpression expr, object attr)
+        {
+            return new IndepOutput(null, true, true);
+        }
+
+        public override object Visit(CreateProcedureExpression expr, object attr)
+        {
+            return new IndepOutput(null, true, false);
+        }
     }
 }

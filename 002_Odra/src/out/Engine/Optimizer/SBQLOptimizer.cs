@@ -307,6 +307,47 @@ namespace Odra.SBQL.Engine.Optimizer
             return null;
         }
 
+        public override object Visit(DoubleExpression expr, object attr)
+        {
+            return null;
+        }
+
+        public override object Visit(BooleanExpression expr, object attr)
+        {
+            return null;
+        }
+
+        public override object Visit(InExpression expr, object attr)
+        {
+            expr.E1.Accept(this, attr);
+            expr.E2.Accept(this, attr);
+            return null;
+        }
+
+        public override object Visit(ParamProcCallExpression expr, object attr)
+        {
+            expr.P1.Accept(this, attr);
+            return null;
+        }
+
+        public override object Visit(SingleActualParameter expr, object attr)
+        {
+            expr.E.Accept(this, attr);
+            return null;
+        }
+
+        public override object Visit(ActualParameterSequence expr, object attr)
+        {
+            expr.P1.Accept(this, attr);
+            expr.P2.Accept(this, attr);
+            return null;
+        }
+
+        public override object Visit(EmptyActualParameterSequence expr, object attr)
+        {
+            return null;
+        }
+
         public override object Visit(DereferenceExpression expr, object attr)
         {
             expr.E.Accept(this, attr);

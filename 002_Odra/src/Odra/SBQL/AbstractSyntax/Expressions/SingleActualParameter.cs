@@ -15,6 +15,14 @@ namespace Odra.SBQL.AbstractSyntax.Expressions
 			E.Parent=this;
 		}
 
+		public override void ReplaceChild(AbstractSyntaxTree oldchild, AbstractSyntaxTree newchild)
+		{
+			if (oldchild != E)
+				throw new System.Exception("Unknown AST child.");
+			E = (Expression)newchild;
+			E.Parent = this;
+		}
+
 		public override object Accept(IASTVisitor visitor, Object attr)
 		{
 			return visitor.Visit(this,attr);

@@ -110,6 +110,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 
 		public override object Visit(ActualParameterSequence expr, Object attr)
 		{
+			expr.P1.Accept(this,null);
+			expr.P2.Accept(this,null);
 			return null;
 		}
 
@@ -135,6 +137,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 		{
 			expr.E1.Accept(this, null);
 			expr.E2.Accept(this, null);
+			if (expr.O.V == Terminals.Operator.UNION)
+				return null;
 			Signature sig1 = expr.E1.Signature;
 			Signature sig2 = expr.E2.Signature;
 			while (sig1 is BinderSignature)
@@ -166,6 +170,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 						break;
 					case Terminals.Operator.EQUALS: type = (int)Instruction.EqI;
 						break;
+					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeI;
+						break;
 					case Terminals.Operator.MODULO: type = (int)Instruction.ModI;
 						break;
 					default: throw new ImplementationException("Unsupported operation on integer values.");
@@ -189,6 +195,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 						break;
 					case Terminals.Operator.EQUALS: type = (int)Instruction.EqD;
 						break;
+					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeD;
+						break;
 					case Terminals.Operator.MODULO: type = (int)Instruction.ModD;
 						break;
 					case Terminals.Operator.TIMES: type = (int)Instruction.MulD;
@@ -206,6 +214,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 						break;
 					case Terminals.Operator.EQUALS: type = (int)Instruction.EqS;
 						break;
+					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeS;
+						break;
 					default: throw new CodeGeneratorException("Unsupported operation on string values.");
 				}
 			}
@@ -214,6 +224,8 @@ namespace Odra.SBQL.Engine.CodeGenerator
 				switch(expr.O.V) 
 				{
 					case Terminals.Operator.EQUALS: type = (int)Instruction.EqB;
+						break;
+					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeB;
 						break;
 					case Terminals.Operator.AND: type = (int)Instruction.AndB;
 						break;
@@ -231,6 +243,12 @@ namespace Odra.SBQL.Engine.CodeGenerator
 		}
 
 		public override object Visit(UnaryExpression expr, Object attr)
+		{
+			expr.E.Accept(this,null);
+			return null;
+		}
+
+		public override object Visit(EmptyExpression expr, Object attr)
 		{
 			return null;
 		}

@@ -53,11 +53,17 @@ namespace Odra.SBQL.Engine.Interpreter
 		public const int OrB = 24;
 		public const int AndB = 25;
 
+		//not equals
+		public const int NeS = 26;
+		public const int NeD = 27;
+		public const int NeB = 28;
+		public const int NeI = 29;
+
 		private static string[] oper = new string[] {"unknown","AddI","AddD",
 														"SubI","SubD","MulI","MulD","DivI","DivD",
 														"AddS","GrI","GrD","GreI","GreD","LoI","LoD",
 														"LoeI","LoeD","EqS","EqD","EqB","EqI","ModI",
-														"ModD","OrB","AndB"};
+														"ModD","OrB","AndB","NeS","NeD","NeB","NeI"};
 		#endregion members
 		#region constructors
 		#endregion constructors

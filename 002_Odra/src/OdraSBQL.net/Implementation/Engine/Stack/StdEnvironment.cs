@@ -68,6 +68,13 @@ namespace Odra.SBQL.Engine.Stack
 		public static BinaryOperatorDeclaration EqualsIntRealDecl = new BinaryOperatorDeclaration("=", IntegerType, RealType, RealType, null, BooleanType); 
 		public static BinaryOperatorDeclaration EqualsRealIntDecl = new BinaryOperatorDeclaration("=", RealType, null, IntegerType, RealType, BooleanType);
 		
+		public static BinaryOperatorDeclaration NotEqualsIntIntDecl = new BinaryOperatorDeclaration("<>", IntegerType, null, IntegerType, null, BooleanType);
+		public static BinaryOperatorDeclaration NotEqualsRealRealDecl = new BinaryOperatorDeclaration("<>", RealType, null, RealType, null, BooleanType);
+		public static BinaryOperatorDeclaration NotEqualsStrStrDecl = new BinaryOperatorDeclaration("<>", StringType, null, StringType, null, BooleanType);
+		public static BinaryOperatorDeclaration NotEqualsBoolBoolDecl = new BinaryOperatorDeclaration("<>", BooleanType, null, BooleanType, null, BooleanType);
+		public static BinaryOperatorDeclaration NotEqualsIntRealDecl = new BinaryOperatorDeclaration("<>", IntegerType, RealType, RealType, null, BooleanType);
+		public static BinaryOperatorDeclaration NotEqualsRealIntDecl = new BinaryOperatorDeclaration("<>", RealType, null, IntegerType, RealType, BooleanType);
+
 		public StdEnvironment()
 		{
 		}
