@@ -29,7 +29,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			links = new ArrayList();
 			this.uniqueID = uniqueID;
 			metaClassID = wrapper.GetClassID(uniqueID);
-			AdClass metaClass = (AdClass)((com.mt.VirtualScheme.VirtualScheme)wrapper.MetaData).GetItem(metaClassID);
+			AdClass metaClass = (AdClass)((com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme)wrapper.MetaData).GetItem(metaClassID);
 			Odra.Store.OID tyid = wrapper.Database.CreateOIDBasedOnUniqueID(Convert.ToInt32(uniqueID.StringValue));
 			for (int i = 0; i < metaClass.Attributes.Length; i++)
 			{
@@ -47,7 +47,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			}
 			for (int i = 0; i < metaClass.Associations.Length; i++)
 			{
-				string SBQLQuery = metaClass.Associations[i].QueryDefinition();
+				string SBQLQuery = ((AdOdraAssociation)metaClass.Associations[i]).QueryDefinition();
 				int indexDot = SBQLQuery.IndexOf('.');
 				string preDot = SBQLQuery.Substring(0, indexDot);
 				string postDot = SBQLQuery.Substring(SBQLQuery.IndexOf('.'), SBQLQuery.Length - indexDot);
@@ -174,7 +174,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		}
 		public string TypeS
 		{ 
-			get{ return (string)com.mt.VirtualScheme.VirtualScheme.Types_ValueToName[type]; }
+			get{ return (string)com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme.Types_ValueToName[type]; }
 		}
 		public AdUniqueID MetaClass 
 		 { 
@@ -582,7 +582,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 	public partial class OdraWrapper : AdWrapper, VirtualSchemesManager
 	{
 		#region properties
-		com.mt.VirtualScheme.VirtualScheme currentVirtualScheme;
+		com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme currentVirtualScheme;
 		Hashtable virtualSchemes; // key - name of virtualscheme, value - instance of VirtualScheme
 		OdraMTDatabase database;
 		Hashtable localItems; // store all AdItems, key - id of AdItem, value - instance of AdItem
@@ -613,7 +613,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 	
 		public void AddVirtualScheme(string virtualSchemeFileName)
 		{
-			com.mt.VirtualScheme.VirtualScheme virtualScheme = new com.mt.VirtualScheme.VirtualScheme(virtualSchemeFileName);
+			com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme virtualScheme = new com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme(virtualSchemeFileName);
 			virtualSchemes.Add(virtualScheme.Name, virtualScheme);
 			SetActiveVirtualScheme(virtualScheme.Name);
 		}
@@ -642,7 +642,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 
 		public void SetActiveVirtualScheme(string name)
 		{
-			currentVirtualScheme = (com.mt.VirtualScheme.VirtualScheme)virtualSchemes[name];
+			currentVirtualScheme = (com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme)virtualSchemes[name];
 		}
 
 
@@ -897,7 +897,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 				string filter = "";
 				string query = "";
 				AdUniqueID metaClassID = (((AdCriterionFilter)Criterion).MetaClass);
-				AdClass metaClass = (AdClass)((com.mt.VirtualScheme.VirtualScheme)MetaData).GetItem(metaClassID);
+				AdClass metaClass = (AdClass)((com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme)MetaData).GetItem(metaClassID);
 				filter = ((AdCriterionFilter)Criterion).WhereClause;
 				// filter is empty so gives query to get all object of given meta class
 				if(  filter == "" ) 

@@ -55,6 +55,15 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 
 		}
 
+		/// <summary>
+		/// Opens the database given as host, database name, login and password.
+		/// </summary>
+		public
+		void Open(params Object[] par)
+		{
+			Open((string)par[0], (string)par[1], (string)par[2], (string)par[3]);
+		}
+
 		 public
 		 void ReloadConfigFile(String fileName)
 		{
@@ -139,6 +148,16 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		}
 
 		public AdMetaData MetaData
+		{
+			get { return null; }
+		}
+
+		public Hashtable VirtualSchemes
+		{
+			get { return null; }
+		}
+
+		public com.mt.VirtualScheme.VirtualScheme CurrentScheme
 		{
 			get { return null; }
 		}
