@@ -104,7 +104,7 @@ namespace com.mt.Mavigator.ActiveExtensions
 			cp.ReferencedAssemblies.Add("System.Windows.Forms.dll");
 
 			foreach (string assemblyName in references) {
-				try {cp.ReferencedAssemblies.Add(assemblyName);}
+				try {if (File.Exists(assemblyName)) cp.ReferencedAssemblies.Add(assemblyName);}
 				catch {/*ignore since cp of a non-existent assembly may yield exception*/}
 			}
 

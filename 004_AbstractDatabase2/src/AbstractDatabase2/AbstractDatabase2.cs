@@ -34,6 +34,7 @@ namespace com.mt.AbstractDatabase2
 	{
 		string Name { get; }
 		string Label { get; }
+		int TypeI { get; }
 	}
 
 	public interface AdAssociation : AdItem
@@ -62,6 +63,7 @@ namespace com.mt.AbstractDatabase2
 	{
 		AdUniqueID SourceID { get; }
 		AdUniqueID TargetID { get; }
+		AdUniqueID MetaAssociationID { get; }
 	}
 
 	public interface AdLabel

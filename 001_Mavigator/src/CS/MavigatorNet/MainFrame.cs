@@ -556,7 +556,7 @@ namespace com.mt.Mavigator {
 			do
 				Thread.Sleep(100);
 			while (!progressWaitForm.Visible);
-			progressWaitForm.Hide();
+			progressWaitForm.BeginInvoke(new MethodInvoker(progressWaitForm.Hide));
 			Cursor.Current = prevCursor;
 		}
 
@@ -878,12 +878,10 @@ namespace com.mt.Mavigator {
 			}
 		}
 
-		//-------- DLL IMPORTS
+		//-------- Timer: System.Diagnostics.Stopwatch in place of kernel32's, which Mono on Linux lacks
 
-		[DllImport("kernel32.dll")]
-		extern static short QueryPerformanceCounter(ref long x);
-		[DllImport("kernel32.dll")]
-		extern static short QueryPerformanceFrequency(ref long x);
+		static short QueryPerformanceCounter(ref long x) { x = Stopwatch.GetTimestamp(); return 1; }
+		static short QueryPerformanceFrequency(ref long x) { x = Stopwatch.Frequency; return 1; }
 
 	}
 }

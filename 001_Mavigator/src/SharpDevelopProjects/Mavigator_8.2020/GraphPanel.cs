@@ -237,6 +237,22 @@ namespace com.mt.Mavigator
 			return (int) ((mouseY+ -this.AutoScrollPosition.Y)/currentScale);
 		}
 
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown (e);
+			clickedCell = GetCellForLocation(GetMouseXWithScale(e.X),GetMouseYWithScale(e.Y));
+			if(clickedCell!=null)
+			{
+				// keep the point where the cell was taken, and start a drag once the mouse leaves the drag box
+				clickedDeltaX = e.X-(int)(clickedCell.Bounds.X*currentScale)-this.AutoScrollPosition.X;
+				clickedDeltaY = e.Y-(int)(clickedCell.Bounds.Y*currentScale)-this.AutoScrollPosition.Y;
+				Size dragSize = SystemInformation.DragSize;
+				dragBoxFromMouseDown = new Rectangle(new Point(e.X-dragSize.Width/2,e.Y-dragSize.Height/2),dragSize);
+			}
+			else
+				dragBoxFromMouseDown = Rectangle.Empty;
+		}
+
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp (e);
