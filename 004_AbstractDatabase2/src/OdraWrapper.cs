@@ -716,6 +716,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			Xml xml = new Xml(fileName);
 			Trace.Indent();
 			// set current dir for all relative pathes
+			string previousDirectory = Directory.GetCurrentDirectory();
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
 			Trace.WriteLine("Current directory: " + Directory.GetCurrentDirectory());
 			// Read all sections
@@ -723,6 +724,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			ReadClassLocations(xml);
 			ReadClassImages(xml);
 			ReadObjectsImages(xml);			
+			Directory.SetCurrentDirectory(previousDirectory);
 			Trace.Unindent();
 			Trace.WriteLine("Reloading config file: " + fileName + " - Done");				
 		}

@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Tests
+{
+	// Runs test code on one long-lived Windows Forms thread (as Mavigator's UI thread), and answers the modal
+	// dialogs the code opens: message boxes get OK/Yes and are recorded; other dialogs go to the handlers queued.
+	public static class Gui
+	{
+		private static Control invoker;
+		private static Queue handlers = new Queue();
+		public static ArrayList Messages = new ArrayList();
+
+		public delegate void DialogHandler(Form dialog);
+
+		private static void Start()
+		{
+			if (invoker != null)
+				return;
+			ManualResetEvent started = new ManualResetEvent(false);
+			Thread thread = new Thread(delegate ()
+			{
+				invoker = new Control();
+				invoker.CreateControl();
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 100;
+				timer.Tick += new EventHandler(AnswerDialogs);
+				timer.Start();
+				started.Set();
+				Application.Run();
+			});
+			thread.IsBackground = true;
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.Start();
+			started.WaitOne();
+		}
+
+		private static void AnswerDialogs(object sender, EventArgs e)
+		{
+			foreach (Form form in new ArrayList(Application.OpenForms))
+			{
+				if (!form.Visible || !form.Modal || form.GetType().Name == "ProgressWaitForm")
+					continue;
+				if (form.GetType().Name == "MessageBoxForm")
+				{
+					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					Messages.Add(form.Text + ": " + (text != null ? text.GetValue(form) : ""));
+					form.DialogResult = form.Text == "Confirm" ? DialogResult.Yes : DialogResult.OK;
+				}
+				else if (handlers.Count > 0)
+					((DialogHandler)handlers.Dequeue())(form);
+			}
+		}
+
+		// The next modal dialog (other than a message box) is given to handler, which should close it.
+		public static void OnDialog(DialogHandler handler)
+		{
+			handlers.Enqueue(handler);
+		}
+
+		public static void Run(MethodInvoker action)
+		{
+			Start();
+			Exception error = null;
+			invoker.Invoke(new MethodInvoker(delegate
+			{
+				try { action(); }
+				catch (Exception e) { error = e; }
+			}));
+			if (error != null)
+				throw new Exception("On the GUI thread: " + error.Message, error);
+		}
+
+		// Lets the GUI thread handle its pending messages (timers, BeginInvokes).
+		public static void Pump(int milliseconds)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			while (DateTime.Now < end)
+				Run(delegate { Application.DoEvents(); });
+		}
+
+		public static object Field(object target, string name)
+		{
+			Type type = target is Type ? (Type)target : target.GetType();
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+				if (field != null)
+					return field.GetValue(target is Type ? null : target);
+			}
+			throw new MissingFieldException(name);
+		}
+
+		public static object Call(object target, string name, params object[] arguments)
+		{
+			Type type = target is Type ? (Type)target : target.GetType();
+			for (; type != null; type = type.BaseType)
+			{
+				MethodInfo method = type.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly);
+				if (method != null)
+					return method.Invoke(target is Type ? null : target, arguments);
+			}
+			throw new MissingMethodException(name);
+		}
+	}
+}
