@@ -556,7 +556,7 @@ namespace com.mt.Mavigator {
 			do
 				Thread.Sleep(100);
 			while (!progressWaitForm.Visible);
-			progressWaitForm.BeginInvoke(new MethodInvoker(progressWaitForm.Hide));
+			progressWaitForm.BeginInvoke(new MethodInvoker(delegate { progressWaitForm.DialogResult = DialogResult.OK; }));
 			Cursor.Current = prevCursor;
 		}
 
