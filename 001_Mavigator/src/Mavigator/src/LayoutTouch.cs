@@ -7,7 +7,7 @@ namespace com.mt.Mavigator
 	/// <summary>
 	/// Force-directed layout of a graph, after the TouchGraph layout: edges pull their vertices together
 	/// like springs, vertices push each other apart, and a damper slows the motion down until it stops.
-	/// Pinned, hidden and dragged vertices stay where they are.
+	/// Pinned, hidden and dragged vertices stay where they are; the others keep to non-negative coordinates.
 	/// </summary>
 	public class LayoutTouch
 	{
@@ -130,6 +130,9 @@ namespace com.mt.Mavigator
 					continue;
 				int stepX = (int)Math.Round(Math.Max(-MaxStep, Math.Min(MaxStep, dx)));
 				int stepY = (int)Math.Round(Math.Max(-MaxStep, Math.Min(MaxStep, dy)));
+				// vertices stay right of and below the panel's origin, where it can show them
+				stepX = Math.Max(stepX, -v.Bounds.X);
+				stepY = Math.Max(stepY, -v.Bounds.Y);
 				if (stepX != 0 || stepY != 0)
 					v.TranslateLocation(stepX, stepY);
 				maxMotion = Math.Max(maxMotion, Math.Sqrt(dx * dx + dy * dy));
