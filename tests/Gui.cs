@@ -12,6 +12,7 @@ namespace Tests
 	{
 		private static Control invoker;
 		private static Queue handlers = new Queue();
+		private static Hashtable handled = new Hashtable();
 		public static ArrayList Messages = new ArrayList();
 
 		public delegate void DialogHandler(Form dialog);
@@ -50,8 +51,12 @@ namespace Tests
 					Messages.Add(form.Text + ": " + (text != null ? text.GetValue(form) : ""));
 					form.DialogResult = form.Text == "Confirm" ? DialogResult.Yes : DialogResult.OK;
 				}
-				else if (handlers.Count > 0)
-					((DialogHandler)handlers.Dequeue())(form);
+				else if (handlers.Count > 0 && !handled.Contains(form))
+				{
+					// the handler runs after this tick, so that dialogs it opens are answered too
+					handled[form] = form;
+					invoker.BeginInvoke((Delegate)handlers.Dequeue(), form);
+				}
 			}
 		}
 
@@ -90,6 +95,20 @@ namespace Tests
 				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
 				if (field != null)
 					return field.GetValue(target is Type ? null : target);
+			}
+			throw new MissingFieldException(name);
+		}
+
+		public static void SetField(object target, string name, object value)
+		{
+			for (Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				if (field != null)
+				{
+					field.SetValue(target, value);
+					return;
+				}
 			}
 			throw new MissingFieldException(name);
 		}

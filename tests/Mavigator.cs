@@ -48,6 +48,28 @@ namespace Tests
 			});
 		}
 
+		// View > Intensional navigation.
+		public static IntensionalNavigationForm Intensional(MainFrame frame)
+		{
+			Gui.Run(delegate { frame.startIntensionalNavigation(); });
+			return (IntensionalNavigationForm)Gui.Field(typeof(MainFrame), "staticIntensionalNaviagtionForm");
+		}
+
+		public static IList Marked(AdClass theClass)
+		{
+			return theClass.UserObject == null ? new ArrayList() : (IList)theClass.UserObject;
+		}
+
+		// The labels of objects, sorted.
+		public static string[] Labels(MainFrame frame, IList ids)
+		{
+			ArrayList labels = new ArrayList();
+			foreach (AdLabel label in frame.Database.GetLabels(ids))
+				labels.Add(label.Label);
+			labels.Sort();
+			return (string[])labels.ToArray(typeof(string));
+		}
+
 		public static string Status(MainFrame frame)
 		{
 			string text = null;

@@ -164,8 +164,9 @@ namespace com.mt.Mavigator.ActiveExtensions {
             double panelHeight = grpGraph.Height * 0.9;
 
             //ratio between values and visual X,Y
-            double xRatio = panelWidth / totalX;
-            double yRatio = panelHeight / totalY;
+            //(one object, or equal values, have no range: they stay on the axis)
+            double xRatio = totalX == 0 ? 0 : panelWidth / totalX;
+            double yRatio = totalY == 0 ? 0 : panelHeight / totalY;
 
             //x,y attribute values
             double valX, valY;

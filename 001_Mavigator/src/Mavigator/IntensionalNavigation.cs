@@ -299,7 +299,11 @@ namespace com.mt.Mavigator
 		/// <param name="nameOfTheScheme">Identifier of the scheme that will be used.</param>
 		private void ChangeVirtualScheme(string nameOfTheScheme)
 		{
-			MessageBox.Show("VS: " + nameOfTheScheme);
+			((com.mt.VirtualScheme.VirtualSchemesManager)mainFrame.Database).SetActiveVirtualScheme(nameOfTheScheme);
+			graph.Clear();
+			FillInGraph();
+			btnCurrentVirtualScheme.Text = mainFrame.Database.CurrentScheme.Name;
+			graph.Invalidate();
 		}
 
 
@@ -1357,12 +1361,28 @@ namespace com.mt.Mavigator
 		}
 
 		/// <summary>
-		/// Callback for the "Intersection" item of the drop menu; performs no operation.
+		/// Performs intersection of old and new dropped IDs.
 		/// </summary>
 		/// <param name="sender">Sender of the event.</param>
 		/// <param name="e">Event arguments.</param>
 		private void mnuDropIntersection_Click(object sender, System.EventArgs e)
 		{
+			IList list = GetOnlyFromClass(activeList,activeClass);
+			IList newList;
+			if(activeClass.UserObject != null)
+				newList = MainFrame.IntersectTwoSets((IList)activeClass.UserObject,list);
+			else
+				newList = new ArrayList();
+
+			string shortDescription;
+			shortDescription = MainFrame.GetString("IntentionalNavigation.Intersecting_MO",activeClass.Label) + " (" + newList.Count + ")";
+			IEditItem step = new IntensionalNavigationStep(shortDescription,activeClass,newList,shortDescription);
+			this.undoManager.AddEdit(step); 
+
+			UpdateNavigationSteps();
+
+			activeClass.UserObject = newList;
+			this.graph.Refresh();
 		}
 
 		/// <summary>

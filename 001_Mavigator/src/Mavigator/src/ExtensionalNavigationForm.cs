@@ -290,23 +290,23 @@ namespace com.mt.Mavigator
 			AdWrapper database = MainFrame.StaticSingleton.Database;
 			int nObject = 1;
 			int nEdges = 0;
-			ExtensionalNavigationForm.staticSingleton.graph.BeginUpdate();
+			this.graph.BeginUpdate();
 			foreach(AdUniqueID uniqueID in staticListStartingObjectID)
 			{
 				MainFrame.SetWaitCaption("Processing objects (" + nObject.ToString() + "/" + staticListStartingObjectID.Count.ToString() + ")...");
 				AdObject startObject = database.GetObject(uniqueID);
-				Vertex vertexStart = staticSingleton.GetVertexForObject(uniqueID, new Point(0,0));
+				Vertex vertexStart = this.GetVertexForObject(uniqueID, new Point(0,0));
 				foreach(AdLink link in startObject.Links)
 				{
 					AdObject targetObject = database.GetObject(link.TargetID);
-					Vertex targetVertex = staticSingleton.GetVertexForObject(targetObject.UniqueID,
+					Vertex targetVertex = this.GetVertexForObject(targetObject.UniqueID,
 						vertexStart.Bounds.Location);
 					nEdges++;
-					Edge edge = staticSingleton.GetEdgeForLink(link, vertexStart, targetVertex);
+					Edge edge = this.GetEdgeForLink(link, vertexStart, targetVertex);
 				}
 				nObject++;
 			}
-			ExtensionalNavigationForm.staticSingleton.graph.EndUpdate();
+			this.graph.EndUpdate();
 			MainFrame.StaticSingleton.Status = MainFrame.GetString("ExtensionalNavigation.NavigatingDone", nEdges.ToString());
 			MainFrame.HideWait();
 		}

@@ -316,6 +316,14 @@ namespace com.mt.Mavigator
 				edges.Remove(edge);
 		}
 
+		public void Clear()
+		{
+			vertices.Clear();
+			edges.Clear();
+			roles.Clear();
+			boundsNoScale = Rectangle.Empty;
+		}
+
 		public Edge AddEdge(Vertex source, Vertex target, AdItem theItem)
 		{
 			Edge e = new Edge(this, source,target,theItem);
