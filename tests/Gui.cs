@@ -103,7 +103,7 @@ namespace Tests
 		{
 			for (Type type = target.GetType(); type != null; type = type.BaseType)
 			{
-				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
 				if (field != null)
 				{
 					field.SetValue(target, value);
