@@ -22,23 +22,6 @@ namespace Tests
 			return wrapper;
 		}
 
-		private static AdClass Class(AdWrapper wrapper, string name)
-		{
-			foreach (AdClass c in wrapper.MetaData.Classes)
-				if (c.Name == name)
-					return c;
-			return null;
-		}
-
-		private static ArrayList Labels(AdWrapper wrapper, IList ids)
-		{
-			ArrayList labels = new ArrayList();
-			foreach (AdLabel label in wrapper.GetLabels(ids))
-				labels.Add(label.Label);
-			labels.Sort();
-			return labels;
-		}
-
 		[Fact]
 		public void ExampleBuildsSavesLoadsAndQueriesTheDatabase()
 		{
@@ -64,7 +47,7 @@ namespace Tests
 			Assert.Equal("Northwind - Default Virtual Scheme", wrapper.CurrentScheme.Name);
 			Assert.Equal(3, wrapper.MetaData.Classes.Count);
 			Assert.Equal(4, wrapper.MetaData.Associations.Count);
-			AdClass customer = Class(wrapper, "Customer");
+			AdClass customer = Mavigator.Class(wrapper, "Customer");
 			Assert.Equal(new[] { "CompanyName", "City", "Discount" }, Array.ConvertAll(customer.Attributes, a => a.Name));
 			Assert.Equal("Orders", customer.Associations[0].Label);
 			Assert.Equal(new System.Drawing.Point(60, 60), customer.Location);
@@ -77,19 +60,19 @@ namespace Tests
 		public void ObjectsAreFoundFilteredNavigatedAndRead()
 		{
 			OdraWrapper wrapper = OpenNorthwind("Northwind_Virtual.xml");
-			AdClass customer = Class(wrapper, "Customer");
+			AdClass customer = Mavigator.Class(wrapper, "Customer");
 			Assert.Equal(4, wrapper.GetNumberOfObjects(customer.UniqueID));
 			IList all = wrapper.GetObjectsIDs(new AdOdraCriterionFilter("", customer.UniqueID));
 			Assert.Equal(4, all.Count);
 			IList graz = wrapper.GetObjectsIDs(new AdOdraCriterionFilter("City = \"Graz\" or Discount > 0.15", customer.UniqueID));
-			Assert.Equal(new[] { "Ernst Handel" }, Labels(wrapper, graz).ToArray(typeof(string)));
+			Assert.Equal(new[] { "Ernst Handel" }, Mavigator.Labels(wrapper, graz));
 			IList within = wrapper.GetObjectsIDs(graz, new AdOdraCriterionFilter("Discount < 0.5", customer.UniqueID));
 			Assert.Equal(graz[0], within[0]);
 
 			IList orders = wrapper.GetObjectsIDs(graz, customer.Associations[0]);
-			Assert.Equal(new[] { "10250", "10253" }, Labels(wrapper, orders).ToArray(typeof(string)));
-			Assert.Equal(Class(wrapper, "Order").UniqueID, wrapper.GetClassID((AdUniqueID)orders[0]));
-			Assert.Equal(Class(wrapper, "Order").UniqueID, wrapper.GetClassesID((AdUniqueID)orders[0])[0]);
+			Assert.Equal(new[] { "10250", "10253" }, Mavigator.Labels(wrapper, orders));
+			Assert.Equal(Mavigator.Class(wrapper, "Order").UniqueID, wrapper.GetClassID((AdUniqueID)orders[0]));
+			Assert.Equal(Mavigator.Class(wrapper, "Order").UniqueID, wrapper.GetClassesID((AdUniqueID)orders[0])[0]);
 
 			AdObject handel = wrapper.GetObject((AdUniqueID)graz[0]);
 			Assert.Equal("Ernst Handel", handel.Label);
@@ -102,9 +85,9 @@ namespace Tests
 		public void TheSecondSchemeNavigatesItsDerivedAssociation()
 		{
 			OdraWrapper wrapper = OpenNorthwind("NorthwindV2_Virtual.xml");
-			AdClass customer = Class(wrapper, "Customer");
+			AdClass customer = Mavigator.Class(wrapper, "Customer");
 			IList handel = wrapper.GetObjectsIDs(new AdOdraCriterionFilter("CompanyName = \"Ernst Handel\"", customer.UniqueID));
-			Assert.Equal(new[] { "Leverling" }, Labels(wrapper, wrapper.GetObjectsIDs(handel, customer.Associations[0])).ToArray(typeof(string)));
+			Assert.Equal(new[] { "Leverling" }, Mavigator.Labels(wrapper, wrapper.GetObjectsIDs(handel, customer.Associations[0])));
 		}
 
 		[Fact]

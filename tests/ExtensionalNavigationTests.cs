@@ -166,7 +166,7 @@ namespace Tests
 		public void DefaultExtensionsRunOnMarkedObjectsAndBasketFolders()
 		{
 			IntensionalNavigationForm intensional = Mavigator.Intensional(frame);
-			AdClass order = Mavigator.Class(frame, "Order");
+			AdClass order = Mavigator.Class(frame.Database, "Order");
 			order.UserObject = Mavigator.Objects(frame, "Order", "Freight > 40.0");
 			Gui.Messages.Clear();
 			Gui.SetField(intensional, "activeClass", order);
@@ -184,7 +184,7 @@ namespace Tests
 		public void ProjectionPlacesObjectsByTwoAttributes()
 		{
 			IList orders = Mavigator.Objects(frame, "Order", "");
-			AdClass order = Mavigator.Class(frame, "Order");
+			AdClass order = Mavigator.Class(frame.Database, "Order");
 			Gui.Run(delegate
 			{
 				ActiveProjectionForm projection = new ActiveProjectionForm(frame.Database, order.Attributes[0], order.Attributes[1], new ArrayList { orders[0] });

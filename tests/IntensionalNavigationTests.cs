@@ -23,8 +23,8 @@ namespace Tests
 			frame = Mavigator.Open("dora", true);
 			form = Mavigator.Intensional(frame);
 			graph = (GraphPanel)Gui.Field(form, "graph");
-			customer = Mavigator.Class(frame, "Customer");
-			order = Mavigator.Class(frame, "Order");
+			customer = Mavigator.Class(frame.Database, "Customer");
+			order = Mavigator.Class(frame.Database, "Order");
 			Gui.Messages.Clear();
 		}
 
@@ -109,7 +109,7 @@ namespace Tests
 			});
 			Gui.Run(delegate { form.FilterMarkedObjects(customer); });
 			Assert.Contains("Warning: Complete every predicate first", (string)Gui.Messages[0]);
-			Assert.Equal(new[] { "Ernst Handel" }, Mavigator.Labels(frame, Mavigator.Marked(customer)));
+			Assert.Equal(new[] { "Ernst Handel" }, Mavigator.Labels(frame.Database, Mavigator.Marked(customer)));
 		}
 
 		[Fact]
@@ -139,16 +139,16 @@ namespace Tests
 
 			Mark(customer, "CompanyName = \"Alfreds Futterkiste\"");
 			Navigate("Replace");
-			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Mark(customer, "CompanyName = \"Bon app'\"");
 			Navigate("Add");
-			Assert.Equal(new[] { "10248", "10249", "10251", "10252" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10248", "10249", "10251", "10252" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Mark(customer, "CompanyName = \"Alfreds Futterkiste\"");
 			Navigate("And");
-			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Mark(customer, "City = \"Berlin\" or City = \"Marseille\"");
 			Navigate("DifNO");
-			Assert.Equal(new[] { "10249", "10252" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10249", "10252" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Mark(customer, "City = \"Marseille\"");
 			Navigate("DifON");
 			Assert.Empty(Mavigator.Marked(order));
@@ -156,9 +156,9 @@ namespace Tests
 			IUndoManager history = (IUndoManager)Gui.Field(form, "undoManager");
 			Assert.Equal(5, history.GetItems().Count);
 			Gui.Run(delegate { Gui.Call(form, "Back"); Gui.Call(form, "Back"); });
-			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10248", "10251" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Gui.Run(delegate { Gui.Call(form, "Forward"); });
-			Assert.Equal(new[] { "10249", "10252" }, Mavigator.Labels(frame, Mavigator.Marked(order)));
+			Assert.Equal(new[] { "10249", "10252" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Assert.Equal(3, ((ListBox)Gui.Field(form, "lstHistory")).SelectedIndex);
 		}
 
@@ -212,11 +212,11 @@ namespace Tests
 			Gui.SetField(form, "activeClass", customer);
 			Gui.SetField(form, "activeList", dropped);
 			Gui.Run(delegate { Gui.Call(form, "mnuDropIntersection_Click", null, EventArgs.Empty); });
-			Assert.Equal(new[] { "Ernst Handel" }, Mavigator.Labels(frame, Mavigator.Marked(customer)));
+			Assert.Equal(new[] { "Ernst Handel" }, Mavigator.Labels(frame.Database, Mavigator.Marked(customer)));
 			Gui.Run(delegate { Gui.Call(form, "mnuDropUnion_Click", null, EventArgs.Empty); });
-			Assert.Equal(new[] { "Alfreds Futterkiste", "Ernst Handel" }, Mavigator.Labels(frame, Mavigator.Marked(customer)));
+			Assert.Equal(new[] { "Alfreds Futterkiste", "Ernst Handel" }, Mavigator.Labels(frame.Database, Mavigator.Marked(customer)));
 			Gui.Run(delegate { Gui.Call(form, "mnuDropReplace_Click", null, EventArgs.Empty); Gui.Call(form, "Back"); });
-			Assert.Equal(new[] { "Alfreds Futterkiste", "Ernst Handel" }, Mavigator.Labels(frame, Mavigator.Marked(customer)));
+			Assert.Equal(new[] { "Alfreds Futterkiste", "Ernst Handel" }, Mavigator.Labels(frame.Database, Mavigator.Marked(customer)));
 		}
 
 		[Fact]

@@ -61,10 +61,10 @@ namespace Tests
 		}
 
 		// The labels of objects, sorted.
-		public static string[] Labels(MainFrame frame, IList ids)
+		public static string[] Labels(AdWrapper database, IList ids)
 		{
 			ArrayList labels = new ArrayList();
-			foreach (AdLabel label in frame.Database.GetLabels(ids))
+			foreach (AdLabel label in database.GetLabels(ids))
 				labels.Add(label.Label);
 			labels.Sort();
 			return (string[])labels.ToArray(typeof(string));
@@ -87,9 +87,9 @@ namespace Tests
 			get { return (TreeView)Gui.Field(Basket, "treeView"); }
 		}
 
-		public static AdClass Class(MainFrame frame, string name)
+		public static AdClass Class(AdWrapper database, string name)
 		{
-			foreach (AdClass c in frame.Database.MetaData.Classes)
+			foreach (AdClass c in database.MetaData.Classes)
 				if (c.Name == name)
 					return c;
 			return null;
@@ -97,7 +97,7 @@ namespace Tests
 
 		public static IList Objects(MainFrame frame, string className, string where)
 		{
-			return frame.Database.GetObjectsIDs(new com.mt.AbstractDatabase2.OdraWrapper.AdOdraCriterionFilter(where, Class(frame, className).UniqueID));
+			return frame.Database.GetObjectsIDs(new com.mt.AbstractDatabase2.OdraWrapper.AdOdraCriterionFilter(where, Class(frame.Database, className).UniqueID));
 		}
 
 		// Answers the next dialog by setting its text boxes, in their order, and pressing OK.
