@@ -535,8 +535,9 @@ namespace Odra.SBQL.Engine.TypeChecker
                     for (int i = 0; i < actualPars.Count; ++i)
                     {
                         SingleActualParameter sap = (SingleActualParameter)actualPars[i];
-                        if (i > 0) actualTypes = actualTypes + "; " + ((ValueSignature)sap.Signature).ValueType.Spell();
-                        else actualTypes += ((ValueSignature)sap.Signature).ValueType.Spell();
+                        string actualType = sap.Signature is ValueSignature ? ((ValueSignature)sap.Signature).ValueType.Spell() : (sap.Signature.IsBag() ? "bag of " : "") + sap.Signature.GetType().Name;
+                        if (i > 0) actualTypes = actualTypes + "; " + actualType;
+                        else actualTypes += actualType;
                     }
 
                     throw new Exceptions.TypeCheckerException("Cannot find procedure " + procIdent + "(" + actualTypes + ")", expr.Line, expr.Column);
