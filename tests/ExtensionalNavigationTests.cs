@@ -115,6 +115,9 @@ namespace Tests
 				Assert.True(a.Bounds.X >= 0 && a.Bounds.Y >= 0 && b.Bounds.X >= 0 && b.Bounds.Y >= 0);
 				Assert.Equal(new Point(102, 101), pinned.Bounds.Location);
 				Assert.Equal(new Point(100, 102), dragged.Bounds.Location);
+				// the panel scrolls to every vertex the layout moved
+				foreach (Vertex v in panel.GetVertices())
+					Assert.True(panel.AutoScrollMinSize.Width >= v.Bounds.Right && panel.AutoScrollMinSize.Height >= v.Bounds.Bottom);
 			});
 		}
 

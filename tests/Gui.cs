@@ -41,14 +41,25 @@ namespace Tests
 
 		private static void AnswerDialogs(object sender, EventArgs e)
 		{
+			// a message under a visible wait box takes no input: it is recorded as such
+			string behindWait = "";
+			foreach (Form form in new ArrayList(Application.OpenForms))
+				if (form.Visible && form.GetType().Name == "ProgressWaitForm")
+					behindWait = " (behind the wait box)";
 			foreach (Form form in new ArrayList(Application.OpenForms))
 			{
 				if (!form.Visible || !form.Modal || form.GetType().Name == "ProgressWaitForm")
 					continue;
 				if (form.GetType().Name == "MessageBoxForm")
 				{
+					// answered on the next tick, when a wait box that was being shown with it is up
+					if (!handled.Contains(form))
+					{
+						handled[form] = form;
+						continue;
+					}
 					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-					Messages.Add(form.Text + ": " + (text != null ? text.GetValue(form) : ""));
+					Messages.Add(form.Text + ": " + (text != null ? text.GetValue(form) : "") + behindWait);
 					form.DialogResult = form.Text == "Confirm" ? DialogResult.Yes : DialogResult.OK;
 				}
 				else if (handlers.Count > 0 && !handled.Contains(form))
@@ -77,6 +88,13 @@ namespace Tests
 			}));
 			if (error != null)
 				throw new Exception("On the GUI thread: " + error.Message, error);
+		}
+
+		// Waits until a message box has been answered.
+		public static void WaitForMessage()
+		{
+			for (int i = 0; i < 50 && Messages.Count == 0; i++)
+				Pump(100);
 		}
 
 		// Lets the GUI thread handle its pending messages (timers, BeginInvokes).

@@ -135,6 +135,7 @@ namespace Tests
 		{
 			Mark(customer, null);
 			Navigate("Replace");
+			Gui.WaitForMessage();
 			Assert.Equal("Warning: Mark some objects of Customer first", Gui.Messages[0]);
 
 			Mark(customer, "CompanyName = \"Alfreds Futterkiste\"");
@@ -222,14 +223,14 @@ namespace Tests
 		[Fact]
 		public void SchemeDropDownChangesTheCurrentScheme()
 		{
-			OdraWrapper wrapper = (OdraWrapper)frame.Database;
-			wrapper.AddVirtualScheme(System.IO.Path.Combine(MainFrame.ConfigsPath, "NorthwindV2_Virtual.xml"));
-			wrapper.SetActiveVirtualScheme("Northwind - Default Virtual Scheme");
 			Gui.Run(delegate { Gui.Call(form, "mnuVirtualScheme_Click", new MenuItem("Northwind - Customers and Employees"), EventArgs.Empty); });
 			Assert.Equal("Northwind - Customers and Employees", frame.Database.CurrentScheme.Name);
 			Assert.Equal(2, graph.GetVertices().Count);
 			Assert.Single(graph.GetEdges());
 			Assert.Equal("Northwind - Customers and Employees", ((ToolBarButton)Gui.Field(form, "btnCurrentVirtualScheme")).Text);
+			Assert.Equal(new[] { "Davolio", "Fuller", "Leverling" }, Mavigator.Labels(frame.Database, Mavigator.Objects(frame, "Employee", "")));
+			Gui.Run(delegate { Gui.Call(form, "mnuVirtualScheme_Click", new MenuItem("Northwind - Default Virtual Scheme"), EventArgs.Empty); });
+			Assert.Equal(3, graph.GetVertices().Count);
 		}
 
 		private static ArrayList Ids(params string[] values)

@@ -45,11 +45,20 @@ namespace Tests
 			Assert.True(Mavigator.UserDataExists("ann"));
 			Assert.Empty(Gui.Messages);
 
-			Mavigator.Login(frame, LoginForm.DefaultScheme, "ann", true);
 			Mavigator.Login(frame, LoginForm.SecondScheme, "bob", false);
-			Assert.Equal(new[] { "Warning: User ann already exists", "Warning: User bob does not exist" }, Gui.Messages.ToArray());
 			Mavigator.Login(frame, LoginForm.SecondScheme, "ann", false);
 			Assert.Equal("Northwind - Customers and Employees", frame.Database.CurrentScheme.Name);
+
+			// a failed "New user" login leaves the other user's basket as it was
+			string annsFile = Path.Combine(Mavigator.Root, "_UserData", "Data_ann.bin");
+			byte[] anns = File.ReadAllBytes(annsFile);
+			Mavigator.Login(frame, LoginForm.DefaultScheme, "bob", true);
+			Mavigator.AnswerTexts("Favourites", "");
+			Gui.Run(delegate { Gui.Call(Mavigator.Basket, "btnCreate_Click", null, EventArgs.Empty); });
+			Mavigator.Login(frame, LoginForm.DefaultScheme, "ann", true);
+			Assert.Equal(new[] { "Warning: User bob does not exist", "Warning: User ann already exists" }, Gui.Messages.ToArray());
+			Gui.Run(delegate { frame.Close(); });
+			Assert.Equal(anns, File.ReadAllBytes(annsFile));
 		}
 
 		[Fact]

@@ -710,6 +710,18 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		/// End BLOB's
 
 		
+		/// <summary>The classes of every virtual scheme: the config file applies to each of them.</summary>
+		protected IList AllClasses
+		{
+			get
+			{
+				ArrayList classes = new ArrayList();
+				foreach(com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme scheme in virtualSchemes.Values)
+					classes.AddRange(scheme.Classes);
+				return classes;
+			}
+		}
+
 		public void ReloadConfigFile(string fileName)
 		{
 			Trace.WriteLine("Reloading config file: " + fileName + " - Start");
@@ -733,7 +745,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			if( !profile.HasSection("Objects.Labels") ) 
 				throw new Exception("Unable to find section Objects.Labels");				
-			foreach(AdClass c in currentVirtualScheme.Classes)
+			foreach(AdClass c in AllClasses)
 			{
 				string attributeName = profile.GetValue("Objects.Labels", c.Name, null);
 				if( attributeName != null )
@@ -747,7 +759,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{		
 			if( !profile.HasSection("Classes.Locations") ) 
 				throw new Exception("Unable to find section Classes.Locations");
-			foreach(AdClass c in currentVirtualScheme.Classes)
+			foreach(AdClass c in AllClasses)
 			{
 				string location = profile.GetValue("Classes.Locations", c.Name, null);
 
@@ -765,7 +777,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			if( !profile.HasSection("Classes.Images") ) 
 				throw new Exception("Unable to find section Classes.Images");
-			foreach(AdClass c in currentVirtualScheme.Classes)
+			foreach(AdClass c in AllClasses)
 			{
 				string fileName = profile.GetValue("Classes.Images", c.Name, null);
 
@@ -781,7 +793,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			if( !profile.HasSection("Objects.Images") ) 
 				throw new Exception("Unable to find section Objects.Images");
-			foreach(AdClass c in currentVirtualScheme.Classes)
+			foreach(AdClass c in AllClasses)
 			{
 				string fileName = profile.GetValue("Objects.Images", c.Name, null);
 

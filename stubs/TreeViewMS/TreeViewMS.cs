@@ -1,7 +1,7 @@
 // Stand-in for the TreeViewMS library (a multi-select TreeView from CodeProject), which no package registry
 // serves. It holds only what Mavigator's basket calls: SelectedNodes. A plain click selects one node,
 // Ctrl-click adds or removes a node, Shift-click selects the range of sibling nodes from the last one
-// clicked; selected nodes are drawn highlighted.
+// clicked; selected nodes are written in the highlight colour.
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
@@ -72,8 +72,8 @@ namespace TreeViewMS
 
 		private void Paint(TreeNode node, bool selected)
 		{
-			node.BackColor = selected ? SystemColors.Highlight : BackColor;
-			node.ForeColor = selected ? SystemColors.HighlightText : ForeColor;
+			// the text only: Mono paints the tree's own selected node on the tree's back colour when it has no focus
+			node.ForeColor = selected ? SystemColors.Highlight : ForeColor;
 		}
 	}
 }

@@ -594,8 +594,8 @@ namespace com.mt.Mavigator
 			IList objectsToProcess = (IList)source.UserObject;
 			if(objectsToProcess == null || objectsToProcess.Count<1)
 			{
-				MainFrame.ShowWarning(MainFrame.GetString("IntentionalNavigation.MarkSomeObjectsFirst", ""+source.Label));
 				MainFrame.HideWait();
+				MainFrame.ShowWarning(MainFrame.GetString("IntentionalNavigation.MarkSomeObjectsFirst", ""+source.Label));
 				return;
 			}
 

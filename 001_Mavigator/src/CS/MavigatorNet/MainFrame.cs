@@ -584,6 +584,7 @@ namespace com.mt.Mavigator {
 			statusBar.Text = GetString("MainFrame.Connecting_", name);
 
 			String  template;
+			String  otherTemplate;	// the database's other scheme, for the class graph's scheme drop-down
 			
 			if (database != null)
 				database.CleanUp();
@@ -593,15 +594,19 @@ namespace com.mt.Mavigator {
 			{
 				baseName = ConfigsPath + "Northwind.odb";
 				template = ConfigsPath+ "Northwind_Virtual.xml";
+				otherTemplate = ConfigsPath + "NorthwindV2_Virtual.xml";
 			}
 			else
 			{
 				baseName = ConfigsPath + "Northwind.odb";
 				template = ConfigsPath + "NorthwindV2_Virtual.xml";
+				otherTemplate = ConfigsPath + "Northwind_Virtual.xml";
 			}
 				
 			database = new com.mt.AbstractDatabase2.OdraWrapper.OdraWrapper();
-			this.database.Open(baseName, template);
+			this.database.Open(baseName, otherTemplate);
+			// the address's scheme is added last, so that it is the current one
+			((com.mt.VirtualScheme.VirtualSchemesManager)database).AddVirtualScheme(template);
 
 			// Read DB configuration file
 			String fileName = ConfigsPath + "config" + database.Name + "_Northwind.xml";
@@ -616,6 +621,7 @@ namespace com.mt.Mavigator {
 				if (database.IsUserDataExist(user, password))
 				{
 					ShowWarning(GetString("MainFrame.UserExist", user));
+					userName = null;
 					return;
 				}
 				this.CreateEmptyBasket();

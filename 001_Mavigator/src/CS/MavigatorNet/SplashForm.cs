@@ -16,6 +16,15 @@ namespace com.mt.Mavigator
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// Paints the window at once: MainFrame refreshes it and then keeps the UI thread busy while it starts.
+		/// </summary>
+		public override void Refresh()
+		{
+			Application.DoEvents();
+			base.Refresh();
+		}
+
 		private void InitializeComponent()
 		{
 			this.lblName = new Label();

@@ -57,6 +57,7 @@ namespace com.mt.Mavigator
 				AvoidVertices();
 				MoveVertices();
 			}
+			graph.AdjustBounds();
 		}
 
 		private void RelaxEdges()
