@@ -52,15 +52,21 @@ namespace Tests
 					continue;
 				if (form.GetType().Name == "MessageBoxForm")
 				{
-					// answered on the next tick, when a wait box that was being shown with it is up
+					// answered once, on the next tick, when a wait box that was being shown with it is up
 					if (!handled.Contains(form))
 					{
 						handled[form] = form;
 						continue;
 					}
+					if (handled[form] != form)
+						continue;
+					handled[form] = "answered";
 					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					Messages.Add(form.Text + ": " + (text != null ? text.GetValue(form) : "") + behindWait);
-					form.DialogResult = form.Text == "Confirm" ? DialogResult.Yes : DialogResult.OK;
+					DialogResult result = form.Text == "Confirm" ? DialogResult.Yes : DialogResult.OK;
+					// on the thread that shows the box: a message wakes its loop there
+					Form box = form;
+					box.BeginInvoke(new MethodInvoker(delegate { box.DialogResult = result; }));
 				}
 				else if (handlers.Count > 0 && !handled.Contains(form))
 				{
