@@ -67,6 +67,7 @@ namespace Tests
 			Assert.Equal(2, Graph(first).GetEdges().Count);
 			Assert.Equal(3, Graph(second).GetVertices().Count);
 
+			ArrayList statusThreads = Mavigator.StatusThreads(frame);
 			Gui.Run(delegate
 			{
 				first.MouseUpSetCatch(Graph(first), new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), VertexOf(first, "10250"));
@@ -93,6 +94,9 @@ namespace Tests
 				Gui.Call(first, "ShowInfo");
 			});
 			Assert.Equal("Information: Number of objects: 4\nNumber of links: 4", Gui.Messages[Gui.Messages.Count - 1]);
+			// the worker that reads the objects leaves the graph and the status to the UI thread
+			Assert.True(statusThreads.Count > 2);
+			Assert.All(statusThreads.ToArray(), t => Assert.Same(statusThreads[0], t));
 		}
 
 		[Fact]
@@ -147,7 +151,7 @@ namespace Tests
 				FormActiveExtensionsEditor editor = new FormActiveExtensionsEditor(frame);
 				Assert.Equal(FormActiveExtensionsEditor.getDefaultSourceCode(), editor.SourceCode);
 				Assert.Equal(3, editor.Methods.Items.Count);
-				editor.SourceCode = "using System.Collections; using com.mt.AbstractDatabase2;\npublic class E { public static void Count(IList IDs, AdWrapper w) { System.AppDomain.CurrentDomain.SetData(\"count\", IDs.Count); }\n"
+				editor.SourceCode = "using System.Collections; using com.mt.AbstractDatabase2;\npublic class E { public static void Count(IList IDs, AdWrapper w) { int unused; System.AppDomain.CurrentDomain.SetData(\"count\", IDs.Count); }\n"
 					+ " public static void NotOne(IList IDs) { } static void Hidden(IList IDs, AdWrapper w) { } }";
 				Assert.True(editor.CompileSource());
 				Assert.Equal(new object[] { "Count" }, new ArrayList(editor.Methods.Items).ToArray());
@@ -198,6 +202,9 @@ namespace Tests
 				Gui.Call(projection, "graph_DragDrop", null,
 					new DragEventArgs(new DataObject(new TransporterAdUniqueIDs(orders, null)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				Assert.Equal(6, graph.GetVertices().Count);
+				DragEventArgs over = new DragEventArgs(new DataObject(new TransporterAdUniqueID((AdUniqueID)orders[0])), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+				Gui.Call(projection, "graph_DragOver", null, over);
+				Assert.Equal(DragDropEffects.Copy, over.Effect);
 				Vertex low = null, high = null;
 				foreach (Vertex v in graph.GetVertices())
 				{

@@ -77,9 +77,12 @@ namespace Tests
 		[Fact]
 		public void MarkAllClearShowAndDoubleClick()
 		{
+			ArrayList statusThreads = Mavigator.StatusThreads(frame);
 			Gui.SetField(form, "activeClass", customer);
 			Gui.Run(delegate { Gui.Call(form, "mnuMarkedObjectsMarkAll_Click", null, EventArgs.Empty); });
 			Assert.Equal(4, Mavigator.Marked(customer).Count);
+			Assert.Equal(3, statusThreads.Count);
+			Assert.All(statusThreads.ToArray(), t => Assert.Same(statusThreads[0], t));
 			Gui.OnDialog(delegate (Form viewer)
 			{
 				((ListView)Gui.Field(viewer, "lstObjects")).Items[0].Selected = true;
@@ -133,6 +136,7 @@ namespace Tests
 		[Fact]
 		public void NavigationSetsTheTargetsMarkedObjectsThroughTheAssociation()
 		{
+			ArrayList statusThreads = Mavigator.StatusThreads(frame);
 			Mark(customer, null);
 			Navigate("Replace");
 			Gui.WaitForMessage();
@@ -161,6 +165,28 @@ namespace Tests
 			Gui.Run(delegate { Gui.Call(form, "Forward"); });
 			Assert.Equal(new[] { "10249", "10252" }, Mavigator.Labels(frame.Database, Mavigator.Marked(order)));
 			Assert.Equal(3, ((ListBox)Gui.Field(form, "lstHistory")).SelectedIndex);
+			// the worker leaves the status, the graph and the history to the UI thread
+			Assert.True(statusThreads.Count > 2);
+			Assert.All(statusThreads.ToArray(), t => Assert.Same(statusThreads[0], t));
+		}
+
+		[Fact]
+		public void AnimationOfAnotherVertexLeavesTheBlinkingOneVisible()
+		{
+			Vertex orders = VertexOf(order);
+			Gui.SetField(form, "activeClass", customer);
+			Gui.Run(delegate { Gui.Call(form, "mnuMarkedObjectsMarkAll_Click", null, EventArgs.Empty); });
+			Gui.Run(delegate
+			{
+				Gui.SetField(form, "vertexToAnimate", orders);
+				Gui.Call(form, "AddAnimationVertex");
+				while (orders.Visible)
+					Gui.Call(form, "TimerOnClick_Vertex", null, EventArgs.Empty);
+				Gui.Call(form, "Back");
+			});
+			Gui.Pump(1000);
+			Assert.True(orders.Visible);
+			Assert.True(VertexOf(customer).Visible);
 		}
 
 		[Fact]
@@ -191,6 +217,26 @@ namespace Tests
 				Gui.Call(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 42, 52, 0));
 				Assert.Same(v, dragged);
 				Assert.Equal(new Point(40, 50), v.Bounds.Location);
+			});
+		}
+
+		[Fact]
+		public void RemovingAVertexTakesItsEdgesAndRoleLabelsAlong()
+		{
+			Gui.Run(delegate
+			{
+				GraphPanel panel = new GraphPanel();
+				Vertex a = panel.AddVertex(new Point(10, 10), "a", "a", null);
+				Vertex b = panel.AddVertex(new Point(300, 10), "b", "b", null);
+				Edge edge = panel.AddEdge(a, b, null);
+				RoleLabel role = panel.AddRoleLabelA(edge, "to b", null);
+				panel.AddRoleLabelB(edge, "to a", null);
+				panel.RemoveVertex(a);
+				Assert.Single(panel.GetVertices());
+				Assert.Empty(panel.GetEdges());
+				Assert.Empty((IList)Gui.Field(b, "edges"));
+				Assert.Empty((IList)Gui.Field(panel, "roles"));
+				Assert.Null(panel.GetCellForLocation(role.Bounds.X + 1, role.Bounds.Y + 1));
 			});
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using com.mt.AbstractDatabase2;
 using com.mt.Mavigator;
@@ -75,6 +76,18 @@ namespace Tests
 			string text = null;
 			Gui.Run(delegate { text = ((StatusBar)Gui.Field(frame, "statusBar")).Text; });
 			return text;
+		}
+
+		// The thread of each change of the status bar's text from now on, after Mavigator's UI thread.
+		public static ArrayList StatusThreads(MainFrame frame)
+		{
+			ArrayList threads = new ArrayList();
+			Gui.Run(delegate
+			{
+				threads.Add(Thread.CurrentThread);
+				((StatusBar)Gui.Field(frame, "statusBar")).TextChanged += delegate { threads.Add(Thread.CurrentThread); };
+			});
+			return threads;
 		}
 
 		public static BasketForm Basket

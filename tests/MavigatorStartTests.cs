@@ -59,6 +59,9 @@ namespace Tests
 			Assert.Equal(new[] { "Warning: User bob does not exist", "Warning: User ann already exists" }, Gui.Messages.ToArray());
 			Gui.Run(delegate { frame.Close(); });
 			Assert.Equal(anns, File.ReadAllBytes(annsFile));
+			// bob's basket was saved before the other login, and nothing under no name
+			Assert.Contains("Favourites", System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(Mavigator.Root, "_UserData", "Data_bob.bin"))));
+			Assert.False(Mavigator.UserDataExists(""));
 		}
 
 		[Fact]
@@ -92,6 +95,13 @@ namespace Tests
 				Gui.Call(basket, "PerformDifferenceOfBasket", others, favourites, others);
 				Assert.Empty(others.Nodes);
 				Gui.Call(basket, "RemoveBasketItem", rest);
+				// a second folder of the same name, and a name with the path separator in it
+				Mavigator.AnswerTexts("Best", "");
+				TreeNode second = (TreeNode)Gui.Call(basket, "CreateBasket", root);
+				Mavigator.AnswerTexts("A\\B", "");
+				TreeNode slashed = (TreeNode)Gui.Call(basket, "CreateBasket", second);
+				Gui.Call(basket, "AddObjectsToBasket", new ArrayList { customers[3] }, second);
+				Gui.Call(basket, "AddObjectsToBasket", new ArrayList { customers[2] }, slashed);
 
 				tree.SelectedNode = favourites.Nodes[0];
 				Gui.OnDialog(delegate (Form dialog) { ((TextEditForm)dialog).Controls[0].Text = "call on Monday"; dialog.DialogResult = DialogResult.OK; });
@@ -104,8 +114,11 @@ namespace Tests
 			Gui.Run(delegate
 			{
 				TreeNode root = Mavigator.BasketTree.Nodes[0];
-				Assert.Equal(new[] { "Best", "Others" }, new[] { root.Nodes[0].Text, root.Nodes[1].Text });
+				Assert.Equal(new[] { "Best", "Others", "Best" }, new[] { root.Nodes[0].Text, root.Nodes[1].Text, root.Nodes[2].Text });
 				Assert.Equal(2, root.Nodes[0].Nodes.Count);
+				Assert.Equal(2, root.Nodes[2].Nodes.Count);
+				Assert.Equal("A\\B", root.Nodes[2].Nodes[0].Text);
+				Assert.Single(root.Nodes[2].Nodes[0].Nodes);
 				BasketObject first = (BasketObject)root.Nodes[0].Nodes[0].Tag;
 				Assert.Equal(customers[0], first.Id);
 				Assert.Equal("call on Monday", first.Comment);

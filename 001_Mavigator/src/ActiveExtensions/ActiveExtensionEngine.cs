@@ -112,9 +112,9 @@ namespace com.mt.Mavigator.ActiveExtensions
 			CompilerResults crs = compiler.CompileAssemblyFromSource(cp, sourceCode);
 
 			//Were there any errors?
-			if (crs.Errors.Count > 0) {
+			if (crs.Errors.HasErrors) {
 				foreach (CompilerError e in crs.Errors)
-					LogErrMsgs("Compile Error:  " + e.ErrorText+"(line: "+e.Line+", column: "+e.Column+")");
+					if (!e.IsWarning) LogErrMsgs("Compile Error:  " + e.ErrorText+"(line: "+e.Line+", column: "+e.Column+")");
 				assembly = null;
 				DisplayErrorMsg();
 				return false;

@@ -424,8 +424,8 @@ namespace com.mt.Mavigator.ActiveExtensions {
 		}
 
         private void graph_DragOver(object sender, DragEventArgs e) {
-            //allow actions only for TransporterAdUniqueIDs type
-			if (e.Data.GetDataPresent(typeof(TransporterAdUniqueIDs))) {
+            //allow actions only for TransporterAdUniqueIDs and TransporterAdUniqueID types
+			if (e.Data.GetDataPresent(typeof(TransporterAdUniqueIDs)) || e.Data.GetDataPresent(typeof(TransporterAdUniqueID))) {
 				MainFrame.StaticSingleton.Status = MainFrame.GetString("ActiveProjectionForm.ProjectObjects");
 				e.Effect = DragDropEffects.Copy;
 			}

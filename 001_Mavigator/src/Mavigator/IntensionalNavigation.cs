@@ -230,6 +230,9 @@ namespace com.mt.Mavigator
             // Prislusny casovac se zastavi
             if (timer != null) timer.Enabled = false;
 
+            // A vertex that the stopped animation left hidden is shown again
+            foreach (Vertex v in graph.GetVertices()) v.Visible = true;
+
             // Zde zacina animace
             timerCount = 7;
 
@@ -642,10 +645,14 @@ namespace com.mt.Mavigator
 			this.undoManager.AddEdit(step);
 
 			target.UserObject = navigatedObjects;
-			this.graph.Refresh();
+			// the graph, the status and the history are updated on the UI thread
+			MainFrame.StaticSingleton.Invoke(new MethodInvoker(delegate
+			{
+				this.graph.Refresh();
 
-			mainFrame.Status = MainFrame.GetString("IntentionalNavigation.NavigatingOK", ""+navigatedObjects.Count);
-			UpdateNavigationSteps();
+				mainFrame.Status = MainFrame.GetString("IntentionalNavigation.NavigatingOK", ""+navigatedObjects.Count);
+				UpdateNavigationSteps();
+			}));
 			MainFrame.HideWait();
 
 			// Zde se animuje vertex v grafu

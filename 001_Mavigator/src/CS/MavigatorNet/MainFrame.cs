@@ -587,7 +587,14 @@ namespace com.mt.Mavigator {
 			String  otherTemplate;	// the database's other scheme, for the class graph's scheme drop-down
 			
 			if (database != null)
+			{
+				// the basket of the user logged in so far is saved, and closed with the database
+				SaveUserSettings();
+				if (staticBasketForm != null)
+					staticBasketForm.Dispose();
+				staticBasketForm = null;
 				database.CleanUp();
+			}
 
 			String baseName;
 			if (adress== "Default scheme")
@@ -699,7 +706,7 @@ namespace com.mt.Mavigator {
 		public void PerformFiltering(AdClass aClass, string  whereClause, IUndoManager undoManager) {	
 			string description="";
 			Trace.WriteLine("Filtering - start. Class: " + aClass.Name + "; where clause: " + whereClause);
-			Status = GetString("MainFrame.FIltering_");
+			Invoke(new MethodInvoker(delegate { Status = GetString("MainFrame.FIltering_"); }));	// on the UI thread, as below
 			IList ids; //all objects in the class
 
 
@@ -722,10 +729,13 @@ namespace com.mt.Mavigator {
 			IEditItem edidItem = new IntensionalNavigationStep(str, aClass, filteredIDs, description);
 			undoManager.AddEdit(edidItem);
 			aClass.UserObject = filteredIDs;
-			Status = GetString("MainFrame.FilteringOK")+filteredIDs.Count;
+			Invoke(new MethodInvoker(delegate
+			{
+				Status = GetString("MainFrame.FilteringOK")+filteredIDs.Count;
 
-			if (staticIntensionalNaviagtionForm != null)
-				staticIntensionalNaviagtionForm.Refresh();
+				if (staticIntensionalNaviagtionForm != null)
+					staticIntensionalNaviagtionForm.Refresh();
+			}));
 
 			Trace.WriteLine("Filtering - end");
 		}

@@ -293,21 +293,25 @@ namespace com.mt.Mavigator
 			this.graph.BeginUpdate();
 			foreach(AdUniqueID uniqueID in staticListStartingObjectID)
 			{
-				MainFrame.SetWaitCaption("Processing objects (" + nObject.ToString() + "/" + staticListStartingObjectID.Count.ToString() + ")...");
-				AdObject startObject = database.GetObject(uniqueID);
-				Vertex vertexStart = this.GetVertexForObject(uniqueID, new Point(0,0));
-				foreach(AdLink link in startObject.Links)
+				// the graph, its tables and the wait box change on the UI thread, between the layout's ticks
+				MainFrame.StaticSingleton.Invoke(new MethodInvoker(delegate
 				{
-					AdObject targetObject = database.GetObject(link.TargetID);
-					Vertex targetVertex = this.GetVertexForObject(targetObject.UniqueID,
-						vertexStart.Bounds.Location);
-					nEdges++;
-					Edge edge = this.GetEdgeForLink(link, vertexStart, targetVertex);
-				}
+					MainFrame.SetWaitCaption("Processing objects (" + nObject.ToString() + "/" + staticListStartingObjectID.Count.ToString() + ")...");
+					AdObject startObject = database.GetObject(uniqueID);
+					Vertex vertexStart = this.GetVertexForObject(uniqueID, new Point(0,0));
+					foreach(AdLink link in startObject.Links)
+					{
+						AdObject targetObject = database.GetObject(link.TargetID);
+						Vertex targetVertex = this.GetVertexForObject(targetObject.UniqueID,
+							vertexStart.Bounds.Location);
+						nEdges++;
+						Edge edge = this.GetEdgeForLink(link, vertexStart, targetVertex);
+					}
+				}));
 				nObject++;
 			}
 			this.graph.EndUpdate();
-			MainFrame.StaticSingleton.Status = MainFrame.GetString("ExtensionalNavigation.NavigatingDone", nEdges.ToString());
+			MainFrame.StaticSingleton.Invoke(new MethodInvoker(delegate { MainFrame.StaticSingleton.Status = MainFrame.GetString("ExtensionalNavigation.NavigatingDone", nEdges.ToString()); }));
 			MainFrame.HideWait();
 		}
 

@@ -314,6 +314,9 @@ namespace com.mt.Mavigator
 		{
 			if(edges.Contains(edge))
 				edges.Remove(edge);
+			for(int i = roles.Count-1; i >= 0; i--)
+				if(((RoleLabel)roles[i]).edge == edge)
+					roles.RemoveAt(i);
 		}
 
 		public void Clear()
@@ -758,7 +761,7 @@ namespace com.mt.Mavigator
 		}
 		public void RemoveAllEdges()
 		{
-			foreach(Edge e in edges)
+			foreach(Edge e in new ArrayList(edges))
 			{
 				belongsTo.RemoveEdge(e);
 				e.VertexA.RemoveEdge(e);
@@ -1009,7 +1012,7 @@ namespace com.mt.Mavigator
 		protected Font labelFont;
 		protected Brush labelBrush;
 		protected StringFormat labelStringFormat;
-		protected Edge edge;
+		protected internal Edge edge;
 		#region constructor
 		public RoleLabel(GraphPanel belongsTo, Point point, Edge edge, string label, object userObject)
 			:base(belongsTo, point)

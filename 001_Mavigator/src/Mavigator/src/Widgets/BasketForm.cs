@@ -664,7 +664,7 @@ namespace com.mt.Mavigator
 				{
 					TreeNode parentNode = null;
 					TreeNodeCollection nodes = tree.Nodes;
-					searchNode(parts, ref parentNode, nodes);
+					searchNode(path.Substring(0, path.Length - myNode.Text.Length - tree.PathSeparator.Length), ref parentNode, nodes);
 					if(parentNode != null)
 						parentNode.Nodes.Add(myNode);
 				}
@@ -678,30 +678,27 @@ namespace com.mt.Mavigator
 			Trace.WriteLine("Loading tree...done");
 		}
 
-		private static void searchNode(string[] parts, ref TreeNode parentNode, TreeNodeCollection nodes)
+		private static void searchNode(string parentPath, ref TreeNode parentNode, TreeNodeCollection nodes)
 		{
 			Trace.WriteLine("Searching for nodes...");
 			Trace.Indent();
 			foreach(TreeNode node in nodes)
 			{
 				Trace.WriteLine("Node: " + node + "...");
-				// ak som našiel otca, pridám ho a končím hľadanie,
-				// ináč pokračujem
-				if((node.Text).Equals(parts[parts.Length-2].ToString()))
+				// the parent is the last node found on the parent's path (a parent is saved before
+				// its children, and names may repeat), so the search goes on
+				if(node.FullPath.Equals(parentPath))
 				{
 					Trace.WriteLine("Node: " + node.Text + " found");
 					parentNode = node;
-					Trace.Unindent();
-					Trace.WriteLine("Searching for nodes...done");
-					return;
 				}
 				else
 				{
-					searchNode(parts, ref parentNode, node.Nodes);
+					searchNode(parentPath, ref parentNode, node.Nodes);
 				}
 			}
 			Trace.Unindent();
-			Trace.WriteLine("Searching for nodes...done ERROR?!");
+			Trace.WriteLine("Searching for nodes...done");
 		}
 
 		private sealed class BasketBinder : SerializationBinder
