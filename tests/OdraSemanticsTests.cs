@@ -40,8 +40,9 @@ namespace Tests
 		[Fact]
 		public void InComparesStoredValuesWithValues()
 		{
-			string output = Shell.Run("Person where Age in 53;", "Person where Name in \"Nowak\";", "23 in Person.Age;", "Person.Age in 23;");
-			Assert.Contains("$ \n-> 8\n\n$ \n-> 8\n\n$ \nTrue\n\n$ \nFalse\n", output);
+			string output = Shell.Run("Person where Age in 53;", "Person where Name in \"Nowak\";", "23 in Person.Age;", "Person.Age in 23;",
+				"((1 union 2) group as x) in ((2 union 1) group as x);", "((1 union 2) group as x) in ((1 union 3) group as x);");
+			Assert.Contains("$ \n-> 8\n\n$ \n-> 8\n\n$ \nTrue\n\n$ \nFalse\n\n$ \nTrue\n\n$ \nFalse\n", output);
 		}
 
 		[Fact]
@@ -50,8 +51,10 @@ namespace Tests
 			string output = Shell.Run(
 				"create procedure add(a : Integer; b : Integer) : Integer { return a + b; };", "add(2; 3);", "add(1+1; 2);",
 				"create procedure older(a : Integer) : String { return \"\" + (Person where Age > a).Name; };", "older(30);",
-				"create procedure p() { return; };", "p();", "1;");
+				"create procedure p() { return; };", "p();", "1;", "Person where add(Age; 30) > 80;", "add((Person where Name = \"Kowalski\").Age; 1);");
 			Assert.Contains("$ \n5\n\n$ \n4\n", output);
+			// stored values are passed by value
+			Assert.Contains("$ \n-> 8\n\n$ \n24\n", output);
 			Assert.Contains("$ \nNowak\n", output);
 			Assert.Contains("$ \n1\n", output);
 		}
@@ -88,6 +91,23 @@ namespace Tests
 			Assert.Contains("Optimized program:\n1 + 2.5;", optimized);
 			Assert.Contains("Optimized program:\n(2 + 3) * 4;", optimized);
 			Assert.Contains("Optimized program:\n2 + (3 * 4);", optimized);
+		}
+
+		[Fact]
+		public void AReferenceFollowsItsNewTargetAndObjectsAreFoundByTheirIds()
+		{
+			DataStore store = new DataStore(10);
+			OID a = store.CreateSpiderObject("A", store.EntryID, DataStore.CREATE_UNDER);
+			OID b = store.CreateSpiderObject("B", store.EntryID, DataStore.CREATE_UNDER);
+			OID r = store.CreateReferenceObject("R", a, store.EntryID, DataStore.CREATE_UNDER);
+			store.UpdateReferenceObjectValue(r, b);
+			store.DeleteObject(a);
+			Assert.Equal(b, store.RetrieveReferenceObjectValue(r));
+			Assert.Equal(new[] { b, r }, store.RetrieveSpiderObjectValue(store.EntryID));
+			// an OID built apart names the same object; deleting the target deletes the reference to it
+			Assert.Equal(0, store.FindSpiderObjectChild(store.EntryID, new OID(store, b.ID)));
+			store.DeleteObject(new OID(store, b.ID));
+			Assert.Equal(0, store.CountSpiderObjectChildren(store.EntryID));
 		}
 
 		[Fact]

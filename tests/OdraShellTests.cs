@@ -76,18 +76,19 @@ namespace Tests
 			Assert.Contains("Employs = ref Employee", output);
 			Assert.Contains("Salary (Odra.Store.StoredObjects.IntegerObject)", output);
 			Assert.Contains("Age (Odra.Store.StoredObjects.IntegerObject)", output);
+			Assert.Contains("  WorksIn = ref Department [0..1]\n } [0..*]\n}", output);
 		}
 
 		[Fact]
 		public void MistakesAreReportedAndTheShellGoesOn()
 		{
 			string output = Shell.Run("Person where;", "Person.Salary;", "Person.Age + 1;", "count(Person);",
-				"create procedure sq(x : Integer) : Integer { return x * x; };", "Person where Age > sq(Age);", "sq(7);", "1+1;");
+				"create procedure sq(x : Integer) : Integer { return x * x; };", "sq(Person.Age);", "sq(7);", "1+1;");
 			Assert.Contains("Syntax error at line 1, column 13\nUnexpected ';'\nPerson where;\n            ^", output);
 			Assert.Contains("Semantic error at line 1, column 8:\nUnknown identifier Salary", output);
 			Assert.Contains("Runtime error at line 1, column 7\nCannot convert a multivalued collection to a single element", output);
-			Assert.Contains("Semantic error at line 1, column 1:\nCannot find procedure count(bag of ReferenceSignature)\ncount(Person);\n^", output);
-			Assert.Contains("Cannot find procedure sq(bag of ReferenceSignature)\nPerson where Age > sq(Age);\n                   ^", output);
+			Assert.Contains("Semantic error at line 1, column 1:\nCannot find procedure count(ComplexObjRefSignature)\ncount(Person);\n^", output);
+			Assert.Contains("Runtime error at line 1, column 10\nCannot convert a multivalued collection to a single element\nsq(Person.Age);", output);
 			Assert.Contains("$ \n49\n", output);
 			Assert.Contains("$ \n2\n", output);
 		}

@@ -131,7 +131,7 @@ namespace Odra
                 "Employee", metastore.EntryID, 1);
 
             metastore.CreateIntegerObject("$min", 0, metastore.EntryID, 1);
-            metastore.CreateIntegerObject("$max", 1, metastore.EntryID, 1);
+            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, 1);
 
             metastore.CreateReferenceObject("$super", Person, Employee, 1);
             metastore.CreateIntegerObject("$min", 1, Employee, 1);

@@ -108,10 +108,12 @@ namespace Odra.SBQL.Engine.Interpreter
 
             if (proc == null) throw new InterpreterException("Cannot run procedure " + expr.I.V, expr.Line, expr.Column);
 
-            // bind the arguments, evaluated by P1 in order, to the formal parameters' names
+            // bind the arguments, evaluated by P1 in order, to the names of the procedure's own formal parameters
+            ArrayList procfpars = new ArrayList();
+            FetchFormalParameters(procfpars, proc.H.P);
             IdTable.OpenScope();
             for (int i = callfpars.Count - 1; i >= 0; i--)
-                IdTable.Enter(((SingleFormalParameter)callfpars[i]).I1.V, Qres.Pop());
+                IdTable.Enter(((SingleFormalParameter)procfpars[i]).I1.V, Qres.Pop());
             proc.S.Accept(this, null);
             IdTable.CloseScope();
 

@@ -92,6 +92,24 @@ namespace Odra.SBQL.Engine.TypeChecker
         public override object Visit(SingleActualParameter decl, object attr)
         {
             decl.Signature = (Signature)decl.E.Accept(this, null);
+
+            // An argument is passed by value: like an operand, a collection is made single and a reference dereferenced
+            int line = decl.E.Line; int column = decl.E.Column;
+            if (decl.Signature.IsCollection())
+            {
+                decl.ReplaceChild(decl.E, new ToSingleExpression(decl.E));
+                decl.E.Signature = (Signature)decl.Signature.Clone();
+                decl.E.Signature.ToSingle();
+                decl.E.SetPos(line, column);
+                decl.Signature = decl.E.Signature;
+            }
+            if (decl.Signature is ReferenceSignature)
+            {
+                decl.ReplaceChild(decl.E, new DereferenceExpression(decl.E));
+                decl.E.Signature = InferDereferencedSignature(((ReferenceSignature)decl.Signature).Value);
+                decl.E.SetPos(line, column);
+                decl.Signature = decl.E.Signature;
+            }
             return decl.Signature;
         }
 

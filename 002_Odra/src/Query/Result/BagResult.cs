@@ -30,11 +30,15 @@ namespace Odra.SBQL.QueryResult
 			if (!(res is BagResult)) return false;
 			BagResult bagjr = (BagResult) res;
 			if (bagjr.CountValues()!=this.CountValues()) return false;
+			// the order does not count: each value is matched with an equal value of this bag not matched yet
+			bool[] matched = new bool[this.CountValues()];
 			for (int i=0;i<bagjr.CountValues();i++)
 			{
 				Result res1 = bagjr.GetValueAt(i);
-				Result res2 = this.GetValueAt(i);
-				if (!res1.Equals(res2)) return false;
+				int j = 0;
+				while (j < matched.Length && (matched[j] || !res1.Equals(this.GetValueAt(j)))) j++;
+				if (j == matched.Length) return false;
+				matched[j] = true;
 			}
 			return true;
 		}

@@ -195,7 +195,9 @@ namespace Odra.Store
 
 		public void UpdateReferenceObjectValue(OID oid, OID val)
 		{
+			Data[RetrieveReferenceObjectValue(oid).ID].UnregisterReference(oid);
 			((ReferenceObject) Data[oid.ID]).Value = val;
+			Data[val.ID].RegisterReference(oid);
 		}
 
 		public void UpdateSpiderObjectValue(OID oid, OID[] val)

@@ -20,6 +20,17 @@ namespace Odra.Store
 			return (oid.ID == this.ID && oid.Store == this.Store);
 		}
 
+		// lists of children and references find an OID by its store and id, as Equals(OID) compares
+		public override bool Equals(object obj)
+		{
+			return obj is OID && Equals((OID)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			return ID;
+		}
+
 		public Result DereferenceToResult()
 		{ 
 			switch(this.Store.RetrieveObjectTypeId(this))
