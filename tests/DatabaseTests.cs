@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using com.mt.AbstractDatabase2;
 using com.mt.AbstractDatabase2.OdraWrapper;
+using com.mt.AbstractDatabase2.SQLServWrapper;
 using Odra.MTDatabase;
 using Odra.SBQL.QueryResult;
 using Xunit;
@@ -113,6 +114,20 @@ namespace Tests
 			Assert.Equal(9, ids.Count);
 			wrapper.parseResult(ids, wrapper.Database.ExecuteQuery("Customer.CompanyName;"));
 			Assert.Equal(9, ids.Count);
+		}
+
+		[Fact]
+		public void SqlServerIdsAreEqualByValueAndAssociationsHaveTheirOwn()
+		{
+			AdUniqueID customers = new SSUniqueID("Customers");
+			Hashtable classes = new Hashtable();
+			classes[customers] = "Customers";
+			Assert.Equal("Customers", classes[new SSUniqueID("Customers")]);
+			Assert.True(new ArrayList { customers }.Contains(new SSUniqueID("Customers")));
+			AdAssociation orders = new SSAssociation(customers, new SSUniqueID("Orders"), "CustomerID", "CustomerID", null, "Orders", "");
+			AdAssociation handled = new SSAssociation(new SSUniqueID("Employees"), new SSUniqueID("Orders"), "EmployeeID", "EmployeeID", null, "Orders", "");
+			Assert.NotNull(orders.UniqueID);
+			Assert.NotEqual(orders.UniqueID, handled.UniqueID);
 		}
 
 		[Fact]

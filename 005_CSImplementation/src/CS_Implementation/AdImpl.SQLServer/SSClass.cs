@@ -46,13 +46,16 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			SqlDataReader reader	= command.ExecuteReader(CommandBehavior.KeyInfo);
 			DataTable schemaTable = reader.GetSchemaTable();
 			
+			// the class is known by its table's name, from before its attributes are made
+			id = new SSUniqueID(tableName);
+
 			foreach (DataRow row in schemaTable.Rows)
 			{
 				String attributeName = row["ColumnName"].ToString();
 				
 				if ((bool)row["isKey"])
 				
-					keyAttributes = "@" +attributeName;
+					keyAttributes += (keyAttributes == "" ? "" : ";") + "@" +attributeName;
 					
 				attributeList.Add(new SSAttribute(attributeName, true, UniqueID));
 
@@ -62,8 +65,6 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			
 			for (int i = 0; i < attributeList.Count; i++)
 				attributes[i] = (AdAttribute)attributeList[i];
-			
-			id = new SSUniqueID(keyAttributes);
 			
 			name = tableName;
 	

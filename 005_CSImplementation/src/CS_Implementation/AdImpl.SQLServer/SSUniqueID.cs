@@ -32,6 +32,16 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			return(stringValue.Equals(id.StringValue));
 		}
 
+		/// <return>
+		/// The same, for lists and hashtables: any id with the same string value is equal.
+		/// </return>
+		public
+		override
+		bool Equals(object id)
+		{
+			return(id is AdUniqueID && Equals((AdUniqueID)id));
+		}
+
 		public
 		override
 		int GetHashCode()

@@ -28,6 +28,9 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 
 		    this.name = name;
 		    this.comment = comment;
+
+		    // known by its source class and its name, as the Odra wrapper's associations are
+		    this.id = new SSUniqueID(sourceClassID.StringValue + "$association$" + name);
 		}
 	
 	

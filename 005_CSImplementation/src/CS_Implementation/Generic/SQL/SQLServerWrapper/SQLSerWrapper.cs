@@ -42,12 +42,20 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			this.dbHost = dbHost;
 			this.dbName = dbName;
 
-			String connectionString = "Data Source=" + dbHost +
-				"; Integrated Security=SSPI;" +
-				"Initial Catalog=" + dbName;
+			// the login and password given, or the Windows account (SSPI) when there is no login
+			SqlConnectionStringBuilder connectionString = new SqlConnectionStringBuilder();
+			connectionString.DataSource = dbHost;
+			connectionString.InitialCatalog = dbName;
+			if (Login == null || Login == "")
+				connectionString.IntegratedSecurity = true;
+			else
+			{
+				connectionString.UserID = Login;
+				connectionString.Password = Password;
+			}
 
 			Trace.WriteLine("Opening...");
-			activeConnection = new SqlConnection(connectionString);
+			activeConnection = new SqlConnection(connectionString.ConnectionString);
 			activeConnection.Open();
 			ReadMetadata();
 			Trace.WriteLine(activeConnection.ServerVersion);
