@@ -83,6 +83,7 @@ namespace Odra.SBQL.Engine.Interpreter
             FetchFormalParameters(callfpars, expr.P2);
 
             BindingResult macros = IdTable.Bind(macro_name);
+            ArrayList defifpars = null;	// the formal parameters of the procedure found
             for (int i = 0; i < macros.Count; i++)
             {
                 if (!(macros[i] is ReferenceResult)) continue;
@@ -91,7 +92,7 @@ namespace Odra.SBQL.Engine.Interpreter
                 if (type != 8) continue;
                 proc = (ProcedureDeclaration)oid.Store.RetrieveProcedureObjectValue(oid);
 
-                ArrayList defifpars = new ArrayList();
+                defifpars = new ArrayList();
                 FetchFormalParameters(defifpars, proc.H.P);
                 if (callfpars.Count != defifpars.Count) proc = null;
                 else
@@ -109,11 +110,9 @@ namespace Odra.SBQL.Engine.Interpreter
             if (proc == null) throw new InterpreterException("Cannot run procedure " + expr.I.V, expr.Line, expr.Column);
 
             // bind the arguments, evaluated by P1 in order, to the names of the procedure's own formal parameters
-            ArrayList procfpars = new ArrayList();
-            FetchFormalParameters(procfpars, proc.H.P);
             IdTable.OpenScope();
             for (int i = callfpars.Count - 1; i >= 0; i--)
-                IdTable.Enter(((SingleFormalParameter)procfpars[i]).I1.V, Qres.Pop());
+                IdTable.Enter(((SingleFormalParameter)defifpars[i]).I1.V, Qres.Pop());
             proc.S.Accept(this, null);
             IdTable.CloseScope();
 
