@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Collections;
 using System.ComponentModel;
-using ODRA;
+using Odra;
 using com.mt.AbstractDatabase2;
 
 namespace com.mt.Mavigator
