@@ -53,7 +53,7 @@ namespace Tests
 		public static IntensionalNavigationForm Intensional(MainFrame frame)
 		{
 			Gui.Run(delegate { frame.startIntensionalNavigation(); });
-			return (IntensionalNavigationForm)Gui.Field(typeof(MainFrame), "staticIntensionalNaviagtionForm");
+			return (IntensionalNavigationForm)Gui.Field(typeof(MainFrame), "staticIntensionalNavigationForm");
 		}
 
 		public static IList Marked(AdClass theClass)

@@ -9,7 +9,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 
 using com.mt.AbstractDatabase2;
-using com.mt.Mavigator;
 
 using TreeViewMS;
 
@@ -238,7 +237,7 @@ namespace com.mt.Mavigator
 					}
 				}
 				TransporterAdUniqueIDs transporter = new TransporterAdUniqueIDs(list, dragNode);
-				DragDropEffects dragDropEffects = treeView.DoDragDrop(transporter, DragDropEffects.Move | DragDropEffects.Copy);
+				treeView.DoDragDrop(transporter, DragDropEffects.Move | DragDropEffects.Copy);
 			}
 		}
 		
@@ -335,7 +334,7 @@ namespace com.mt.Mavigator
 					{
 						if(targetNode.Tag is BasketFolder)  
 						{
-							mainFrame.Status = (MainFrame.GetString("BasketForm.AddToBasket", targetNode.Text));
+							mainFrame.Status = MainFrame.GetString("BasketForm.AddToBasket", targetNode.Text);
 							targetNode.Expand();
 							treeView.SelectedNode = targetNode;
 							e.Effect = DragDropEffects.Copy;
@@ -381,7 +380,7 @@ namespace com.mt.Mavigator
 							{
 								if(targetNode.Tag is BasketFolder)  
 								{
-									mainFrame.Status = (MainFrame.GetString("BasketForm.AddToBasket", targetNode.Text));
+									mainFrame.Status = MainFrame.GetString("BasketForm.AddToBasket", targetNode.Text);
 									targetNode.Expand();
 									treeView.SelectedNode = targetNode;
 									e.Effect = DragDropEffects.Copy;
@@ -420,8 +419,7 @@ namespace com.mt.Mavigator
 				object intValue = idClassToImageIndex[classId];
 				if(intValue != null) 
 				{
-					int val = (int) intValue;
-					return val;
+					return (int) intValue;
 				}
 			}
 			return -1;
@@ -446,7 +444,7 @@ namespace com.mt.Mavigator
 					if(IDs == null || IDs.Count < 1) 
 					{
 						string warning = MainFrame.GetString("BasketForm.NoMarkedObjects", abstractClassID.Label);
-						mainFrame.Status = (warning);
+						mainFrame.Status = warning;
 						MainFrame.ShowWarning(warning);
 						return;
 					} 
@@ -454,18 +452,18 @@ namespace com.mt.Mavigator
 					if(newBasketNode == null)
 					{
 						string cancel = MainFrame.GetString("BasketForm.AddingCanceled");
-						mainFrame.Status = (cancel);
+						mainFrame.Status = cancel;
 						return;
 					}
 					int i = AddObjectsToBasket(IDs, newBasketNode);
 					treeView.Update();
 					newBasketNode.Expand();
 					newBasketNode.EnsureVisible();
-					mainFrame.Status =(MainFrame.GetString("BasketForm.ObjectsAdded", "" + i));
+					mainFrame.Status = MainFrame.GetString("BasketForm.ObjectsAdded", "" + i);
 				} 
 				else 
 				{
-					mainFrame.Status = (MainFrame.GetString("BasketForm.ChooseBasket"));
+					mainFrame.Status = MainFrame.GetString("BasketForm.ChooseBasket");
 				}
 			}
 			else
@@ -485,11 +483,11 @@ namespace com.mt.Mavigator
 						AddObjectToBasket(transporter.objectID, targetNode);
 						targetNode.Expand();
 						targetNode.EnsureVisible();
-						mainFrame.Status =(MainFrame.GetString("BasketForm.ObjectsAdded", "" + 1));
+						mainFrame.Status = MainFrame.GetString("BasketForm.ObjectsAdded", "" + 1);
 					} 
 					else 
 					{
-						mainFrame.Status = (MainFrame.GetString("BasketForm.ChooseBasket"));
+						mainFrame.Status = MainFrame.GetString("BasketForm.ChooseBasket");
 					}
 				} 
 				else
@@ -500,14 +498,14 @@ namespace com.mt.Mavigator
 						TreeNode targetNode = treeView.GetNodeAt(clientPoint);
 						TreeNode sourceNode = ((TransporterAdUniqueIDs)e.Data.GetData(typeof(TransporterAdUniqueIDs))).treeNode;
 						
-						if(targetNode != null && !(sourceNode).Equals(targetNode) && (!ContainsNode(sourceNode, targetNode)))
+						if(targetNode != null && !sourceNode.Equals(targetNode) && (!ContainsNode(sourceNode, targetNode)))
 						{
 							if (targetNode.Tag is BasketFolder)  
 							{
 								if(e.Effect == DragDropEffects.Move) 
 								{
 									sourceNode.Remove();
-									targetNode.Nodes.Add((TreeNode)sourceNode);
+									targetNode.Nodes.Add(sourceNode);
 								}
 								else
 								{
@@ -519,7 +517,7 @@ namespace com.mt.Mavigator
 								targetNode.Expand();
 							}
 						}
-						mainFrame.Status = (MainFrame.GetString("BasketForm.ChooseBasket"));
+						mainFrame.Status = MainFrame.GetString("BasketForm.ChooseBasket");
 					}
 				}
 			}
@@ -574,7 +572,7 @@ namespace com.mt.Mavigator
 		private bool ContainsNode(TreeNode node1, TreeNode node2)
 		{
 			if (node2.Parent == null) return false;
-			if ((node2.Parent).Equals(node1)) return true;
+			if (node2.Parent.Equals(node1)) return true;
 			return ContainsNode(node1, node2.Parent);
 		}
 
@@ -639,9 +637,7 @@ namespace com.mt.Mavigator
 			// vytvorim BinaryFormatter a nacitam zoraidenu strukturu
 			BinaryFormatter formatter = new BinaryFormatter();
 			formatter.Binder = new BasketBinder();
-			object retVal = null;
-			retVal = formatter.Deserialize(stream);
-			ArrayList lst = retVal as ArrayList;
+			ArrayList lst = formatter.Deserialize(stream) as ArrayList;
 			tree.Nodes.Clear();
 			foreach(object obj in lst) 
 			{
@@ -762,7 +758,7 @@ namespace com.mt.Mavigator
 					foreach(string actExtName in mainFrame.ActiveExtensionEngine.MethodsNames) 
 					{
 						MenuItem item = new MenuItem(actExtName);
-						item.Click += new EventHandler(this.mnuBasketFolderActiveEextensions_Click);
+						item.Click += new EventHandler(this.mnuBasketFolderActiveExtensions_Click);
 						mnuActiveE.MenuItems.Add(item);
 					}
 				} 
@@ -897,7 +893,7 @@ namespace com.mt.Mavigator
 			EditBasket(treeView.SelectedNode);
 		}
 
-		private void mnuBasketFolderActiveEextensions_Click(object sender, EventArgs e)
+		private void mnuBasketFolderActiveExtensions_Click(object sender, EventArgs e)
 		{
 			string methodName = ((MenuItem)sender).Text;
 			ProcessAE(treeView.SelectedNode, methodName);

@@ -140,7 +140,7 @@ namespace com.mt.Mavigator
 				// Instantiating the wrapping class with the AdUniqueID
 				TransporterAdUniqueID transporter = new TransporterAdUniqueID(uid);
 				// starting dragdrop showing a move cursor
-				DragDropEffects retval = sender.DoDragDrop(transporter, DragDropEffects.Move | DragDropEffects.Copy);
+				sender.DoDragDrop(transporter, DragDropEffects.Move | DragDropEffects.Copy);
 				// after drag has ended, which is always, even if dragging goes out of frame
 				
 				//set layout algorithm to provide damper and find dragging moving side effects
@@ -170,7 +170,6 @@ namespace com.mt.Mavigator
 
 			if(e.Data.GetDataPresent(typeof(TransporterAdUniqueIDs)))
 			{
-				Point dropPoint = new Point(localXWithoutScale, localYWithoutScale);
 				TransporterAdUniqueIDs idsTransporter = (TransporterAdUniqueIDs)e.Data.GetData(typeof(TransporterAdUniqueIDs));
 				FillGraph(idsTransporter.list);
 				graph.Refresh();
@@ -305,7 +304,7 @@ namespace com.mt.Mavigator
 						Vertex targetVertex = this.GetVertexForObject(targetObject.UniqueID,
 							vertexStart.Bounds.Location);
 						nEdges++;
-						Edge edge = this.GetEdgeForLink(link, vertexStart, targetVertex);
+						this.GetEdgeForLink(link, vertexStart, targetVertex);
 					}
 				}));
 				nObject++;

@@ -117,17 +117,13 @@ namespace com.mt.Mavigator
 
 		public void ZoomIn()
 		{
-			float scale = currentScale;
-			scale += .2f;
-			this.SetScale(scale);
+			this.SetScale(currentScale + .2f);
 
 			Invalidate();
 		}
 		public void ZoomOut()
 		{
-			float scale = currentScale;
-			scale -= .2f;
-			this.SetScale(scale);
+			this.SetScale(currentScale - .2f);
 			Invalidate();
 		}
 
@@ -174,7 +170,7 @@ namespace com.mt.Mavigator
 			return currentScale;
 		}
 
-		protected void PaintImplicity (Graphics g)
+		protected void PaintImplicitly (Graphics g)
 		{
 			if(DesignMode)
 			{
@@ -215,7 +211,7 @@ namespace com.mt.Mavigator
 			if(updating)
 				return;
 			Graphics g = e.Graphics;
-			PaintImplicity(g);
+			PaintImplicitly(g);
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)
@@ -229,12 +225,12 @@ namespace com.mt.Mavigator
 
 		public int GetMouseXWithScale(int mouseX)
 		{
-			return (int) ((mouseX+ -this.AutoScrollPosition.X)/currentScale);
+			return (int) ((mouseX-this.AutoScrollPosition.X)/currentScale);
 		}
 
 		public int GetMouseYWithScale(int mouseY)
 		{
-			return (int) ((mouseY+ -this.AutoScrollPosition.Y)/currentScale);
+			return (int) ((mouseY-this.AutoScrollPosition.Y)/currentScale);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -269,8 +265,8 @@ namespace com.mt.Mavigator
 			UpdateToolTip();
 			if(clickedCell!=null && e.Button==MouseButtons.Left && clickedCell.Movable)
 			{
-				clickedCell.SetLocation((int)(((e.X-clickedDeltaX)+-this.AutoScrollPosition.X)/currentScale)
-					,(int)(((e.Y-clickedDeltaY)+-this.AutoScrollPosition.Y)/currentScale));
+				clickedCell.SetLocation((int)((e.X-clickedDeltaX-this.AutoScrollPosition.X)/currentScale)
+					,(int)((e.Y-clickedDeltaY-this.AutoScrollPosition.Y)/currentScale));
 				boundsNoScale = Rectangle.Union(clickedCell.Bounds, boundsNoScale);
 				this.AutoScrollMinSize = new Size((int)(boundsNoScale.Size.Width*currentScale),(int)(boundsNoScale.Size.Height*currentScale));
 				Invalidate();
@@ -296,11 +292,11 @@ namespace com.mt.Mavigator
 
 		public Vertex AddVertex (Point point, object userObject, string label, Image image)
 		{
-			GraphCell v = new Vertex(this, point, label, userObject, image);
+			Vertex v = new Vertex(this, point, label, userObject, image);
 			vertices.Add(v);
 			boundsNoScale = Rectangle.Union(boundsNoScale,v.Bounds);
 			this.AutoScrollMinSize= new Size(boundsNoScale.Right, boundsNoScale.Bottom);
-			return (Vertex) v;
+			return v;
 		}
 
 		public void RemoveVertex(Vertex vertex)
@@ -634,7 +630,7 @@ namespace com.mt.Mavigator
 						edge.Visible = false;
 					else
 					{
-						Vertex other = (Vertex) edge.GetOtherVertex(this);
+						Vertex other = edge.GetOtherVertex(this);
 						if(other.Visible)
 							edge.Visible = true;
 						else
@@ -941,7 +937,7 @@ namespace com.mt.Mavigator
 			}
 			m = deltaY/deltaX;		// m... ANSTEIG
 
-			n = (double) MidPoint.Y - m*(double) MidPoint.X;		// n... MIDPOINT Y AXIS
+			n = MidPoint.Y - m*MidPoint.X;		// n... MIDPOINT Y AXIS
 			if(m == 0)
 			{
 				Outer.Y = MidPoint.Y;
@@ -952,7 +948,7 @@ namespace com.mt.Mavigator
 				return Outer;
 			}
 			Outer.Y = bounds.Bottom;
-			Outer.X = (int)((((double) Outer.Y-n)/m));
+			Outer.X = (int)((Outer.Y-n)/m);
 			if(SecPoint.Y > MidPoint.Y)
 			{
 				if(IsNear(bounds,Outer,1))
@@ -960,14 +956,14 @@ namespace com.mt.Mavigator
 			}
 
 			Outer.Y = bounds.Top;
-			Outer.X = (int)((((double) Outer.Y-n)/m));
+			Outer.X = (int)((Outer.Y-n)/m);
 			if(SecPoint.Y < MidPoint.Y)
 			{
 				if(IsNear(bounds,Outer,1))
 					return Outer;
 			}
 			Outer.X = bounds.Left;
-			Outer.Y = (int) ((double) n + m*(double) Outer.X);
+			Outer.Y = (int) (n + m*Outer.X);
 			
 			if(SecPoint.X < MidPoint.X)
 			{
@@ -976,7 +972,7 @@ namespace com.mt.Mavigator
 			}
 			
 			Outer.X = bounds.Right;
-			Outer.Y = (int) ((double) n + m*(double) Outer.X);
+			Outer.Y = (int) (n + m*Outer.X);
 			
 			if(SecPoint.X > MidPoint.X)
 			{

@@ -128,17 +128,13 @@ namespace com.mt.Mavigator
 
 		public void ZoomIn()
 		{
-			float scale = currentScale;
-			scale += 0.2f;
-			SetScale(scale);
+			SetScale(currentScale + 0.2f);
 			Invalidate();
 		}
 
 		public void ZoomOut()
 		{
-			float scale = currentScale;
-			scale -= 0.2f;
-			SetScale(scale);
+			SetScale(currentScale - 0.2f);
 			Invalidate();
 		}
 
@@ -287,10 +283,10 @@ namespace com.mt.Mavigator
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			PaintImplicity(g);
+			PaintImplicitly(g);
 		}
 
-		protected void PaintImplicity(Graphics g)
+		protected void PaintImplicitly(Graphics g)
 		{
 			if(base.DesignMode)
 				g.DrawString(this.Name, this.Font, Brushes.Black, 
@@ -333,12 +329,12 @@ namespace com.mt.Mavigator
 
 		protected int GetMouseXWithScale(int mouseX)
 		{
-			return (int)((mouseX + (-AutoScrollPosition.X) ) / currentScale);
+			return (int)((mouseX - AutoScrollPosition.X) / currentScale);
 		}
 
 		protected int GetMouseYWithScale(int mouseY)
 		{
-			return (int)((mouseY + (-AutoScrollPosition.Y) ) / currentScale);
+			return (int)((mouseY - AutoScrollPosition.Y) / currentScale);
 		}
 
 		public string GetTextCriterion()

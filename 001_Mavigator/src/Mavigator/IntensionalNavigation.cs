@@ -201,12 +201,12 @@ namespace com.mt.Mavigator
 
             System.Drawing.Font fnt = caller.BelongsTo.Font;
             System.Drawing.Brush bru = null;
-            AdClass cColumn = (AdClass)caller.UserObject;
-            int iNumberOfObjects = ((IntensionalNavigationForm)caller.getOwner().Owner).GetNumberOfObjects(cColumn.UniqueID);
+            AdClass aClass = (AdClass)caller.UserObject;
+            int iNumberOfObjects = ((IntensionalNavigationForm)caller.getOwner().Owner).GetNumberOfObjects(aClass.UniqueID);
             string str = "" + iNumberOfObjects;
-            if (cColumn.UserObject != null)
+            if (aClass.UserObject != null)
             {
-                str = "" + ((System.Collections.IList)cColumn.UserObject).Count + "/" + str;
+                str = "" + ((System.Collections.IList)aClass.UserObject).Count + "/" + str;
                 bru = System.Drawing.Brushes.Blue;
             }
             else
@@ -384,13 +384,13 @@ namespace com.mt.Mavigator
 					idToEdge.Add(a.UniqueID, newEdge);
 
 					// Role label for this direction.
-					RoleLabel r = graph.AddRoleLabelA(newEdge,a.Label,a);
+					graph.AddRoleLabelA(newEdge,a.Label,a);
 				}
 				else
 				{
 					// If the association has already been processed (the label on B->A edge is NOT NULL),
 					// we just set the role label for direction A -> B on Edge B -> A.
-					RoleLabel r = graph.AddRoleLabelB(e,a.Label,a);
+					graph.AddRoleLabelB(e,a.Label,a);
 				}
 			}
 			Trace.WriteLine("Number of associations: " + mdata.Associations.Count);
@@ -481,7 +481,7 @@ namespace com.mt.Mavigator
 			if (theCell is Vertex && e.Button == MouseButtons.Left) 
 			{
 				TransporterAdClass transporter = new TransporterAdClass((AdClass)theCell.UserObject);
-				DragDropEffects d = sender.DoDragDrop(transporter, DragDropEffects.Copy | DragDropEffects.Move);
+				sender.DoDragDrop(transporter, DragDropEffects.Copy | DragDropEffects.Move);
 			}
 		}
 		
@@ -522,7 +522,7 @@ namespace com.mt.Mavigator
 		/// <summary>
 		/// Creates a new navigational thread and runs it.
 		/// </summary>
-		private void CreateAndRunNaviagtionThread()
+		private void CreateAndRunNavigationThread()
 		{
 			Thread t;
 			t = new Thread(new ThreadStart(ThreadProc_Navigate));
@@ -538,7 +538,7 @@ namespace com.mt.Mavigator
 		private void mnuNavigatingReplace_Click(object sender, System.EventArgs e)
 		{
 			activeNavigationAction = IntensionalNavigationAction.Replace;
-			CreateAndRunNaviagtionThread();
+			CreateAndRunNavigationThread();
 		}
         
 		/// <summary>
@@ -549,7 +549,7 @@ namespace com.mt.Mavigator
 		private void mnuNavigatingAdd_Click(object sender, System.EventArgs e)
 		{
 			activeNavigationAction = IntensionalNavigationAction.Add;
-			CreateAndRunNaviagtionThread();
+			CreateAndRunNavigationThread();
 		}
         
 		/// <summary>
@@ -560,7 +560,7 @@ namespace com.mt.Mavigator
 		private void mnuNavigatingAnd_Click(object sender, System.EventArgs e)
 		{
 			activeNavigationAction = IntensionalNavigationAction.Intersect;
-			CreateAndRunNaviagtionThread();
+			CreateAndRunNavigationThread();
 		}
         
 		/// <summary>
@@ -571,7 +571,7 @@ namespace com.mt.Mavigator
 		private void mnuNavigatingDifNO_Click(object sender, System.EventArgs e)
 		{
 			activeNavigationAction = IntensionalNavigationAction.DifferenceNO;
-			CreateAndRunNaviagtionThread();
+			CreateAndRunNavigationThread();
 		}
         
 		/// <summary>
@@ -582,7 +582,7 @@ namespace com.mt.Mavigator
 		private void mnuNavigatingDifON_Click(object sender, System.EventArgs e)
 		{
 			activeNavigationAction = IntensionalNavigationAction.DifferenceON;
-			CreateAndRunNaviagtionThread();
+			CreateAndRunNavigationThread();
 		}
 
 		/// <summary>
@@ -783,7 +783,7 @@ namespace com.mt.Mavigator
 		private void MarkAllObjects(AdClass aClass)
 		{
 			Thread t;
-			t = new Thread(new ThreadStart(ThreadProcMArkAllObjects));
+			t = new Thread(new ThreadStart(ThreadProcMarkAllObjects));
 			t.Start();
 			MainFrame.ShowWait(MainFrame.GetString("MainFrame.FIltering_"));
 			UpdateNavigationSteps();
@@ -795,11 +795,9 @@ namespace com.mt.Mavigator
 		/// <summary>
 		/// Starts whole filtering process in a thread.
 		/// </summary>
-		private void ThreadProcMArkAllObjects()
+		private void ThreadProcMarkAllObjects()
 		{
-			string command = "";
-
-			mainFrame.PerformFiltering(this.activeClass,command,this.undoManager);
+			mainFrame.PerformFiltering(this.activeClass,"",this.undoManager);
 
 
 			MainFrame.HideWait();
@@ -1265,7 +1263,7 @@ namespace com.mt.Mavigator
 				{
 					TransporterAdUniqueIDs transporter = (TransporterAdUniqueIDs)e.Data.GetData(typeof(TransporterAdUniqueIDs));
 					// Show menu for the location.
-					this.ShowMenuForDrop((AdClass)((c.UserObject)),transporter.list,p);
+					this.ShowMenuForDrop((AdClass)c.UserObject,transporter.list,p);
 				}
 				else
 				{

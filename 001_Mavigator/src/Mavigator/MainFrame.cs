@@ -52,7 +52,7 @@ namespace com.mt.Mavigator {
 		private UserSettings userSettings;
 
 		static BasketForm staticBasketForm;
-		static Form staticIntensionalNaviagtionForm;
+		static Form staticIntensionalNavigationForm;
 		static ObjectsViewerForm staticObjectsViewerForm;
 		static ObjectViewerForm staticObjectViewerForm;
 
@@ -429,22 +429,22 @@ namespace com.mt.Mavigator {
 				ShowWarning(GetString("MainFrame.OpenDatabaseFirst"));
 				return;
 			}
-			if (staticIntensionalNaviagtionForm != null)
+			if (staticIntensionalNavigationForm != null)
 			{
 				if (ShowConfirm(GetString("MainFrame.DoYouStart")) == DialogResult.No)
 					return;
 				else 
 				{
-					staticIntensionalNaviagtionForm.Hide();
-					staticIntensionalNaviagtionForm.Dispose();
+					staticIntensionalNavigationForm.Hide();
+					staticIntensionalNavigationForm.Dispose();
 				}
 			}
 			ThreadStart ts = new ThreadStart(ThreadProc_StartIntensionalNavigation);
 			Thread thread = new Thread(ts);
 			thread.Start();
 			ShowWait(GetString("Starting_"));
-			staticIntensionalNaviagtionForm.MdiParent = this;
-			staticIntensionalNaviagtionForm.Show();
+			staticIntensionalNavigationForm.MdiParent = this;
+			staticIntensionalNavigationForm.Show();
 		}
 		public void StartExtensionalNavigation(AdUniqueID idObject)
 		{
@@ -467,7 +467,7 @@ namespace com.mt.Mavigator {
 			 * @roseuid 40C8B2820053
 			 */
 		static void Invoke_CreateIntensionalNavigationForm() {
-			staticIntensionalNaviagtionForm = new IntensionalNavigationForm(staticSingleton);
+			staticIntensionalNavigationForm = new IntensionalNavigationForm(staticSingleton);
 		}
 		
 
@@ -528,7 +528,7 @@ namespace com.mt.Mavigator {
 		public static void resetTimer() {
 			previousTimer = 0;
 			QueryPerformanceFrequency(ref frequency);
-			timerFactor = 1.0f / (float)frequency;
+			timerFactor = 1.0f / frequency;
 		}
 
 		private void OpenDatabase() {
@@ -579,7 +579,7 @@ namespace com.mt.Mavigator {
 		}
 		//---------------------------------------------------
 
-		public void OpenDatabase(string adress, string name, string user, string password, bool createNewUser)
+		public void OpenDatabase(string address, string name, string user, string password, bool createNewUser)
 		{
 			statusBar.Text = GetString("MainFrame.Connecting_", name);
 
@@ -597,7 +597,7 @@ namespace com.mt.Mavigator {
 			}
 
 			String baseName;
-			if (adress== "Default scheme")
+			if (address== "Default scheme")
 			{
 				baseName = ConfigsPath + "Northwind.odb";
 				template = ConfigsPath+ "Northwind_Virtual.xml";
@@ -726,15 +726,15 @@ namespace com.mt.Mavigator {
 				description = str + "\n" + GetString("IntentionalNavigation.Predicate", "Mark all objects");
 			else
 				description = str + "\n" + GetString("IntentionalNavigation.Predicate", whereClause);
-			IEditItem edidItem = new IntensionalNavigationStep(str, aClass, filteredIDs, description);
-			undoManager.AddEdit(edidItem);
+			IEditItem editItem = new IntensionalNavigationStep(str, aClass, filteredIDs, description);
+			undoManager.AddEdit(editItem);
 			aClass.UserObject = filteredIDs;
 			Invoke(new MethodInvoker(delegate
 			{
 				Status = GetString("MainFrame.FilteringOK")+filteredIDs.Count;
 
-				if (staticIntensionalNaviagtionForm != null)
-					staticIntensionalNaviagtionForm.Refresh();
+				if (staticIntensionalNavigationForm != null)
+					staticIntensionalNavigationForm.Refresh();
 			}));
 
 			Trace.WriteLine("Filtering - end");
@@ -752,8 +752,7 @@ namespace com.mt.Mavigator {
 			staticObjectsViewerForm.ShowDialog();
 			if (returnNewIDs)
 			{
-				IList ids = staticObjectsViewerForm.IDs;
-				return ids;
+				return staticObjectsViewerForm.IDs;
 			}
 			return null;
 		}

@@ -41,7 +41,7 @@ namespace com.mt.Mavigator
 		public string GetChildrenPredicates()
 		{
 			string s = "(" + GetString() + ")";
-			string sChildS = "";
+			string sChild = "";
 			string sChildren = "";
 
 			if(Incomplete) return MainFrame.GetString("INCOMPLETE");
@@ -49,8 +49,8 @@ namespace com.mt.Mavigator
 
 			for(int i = 0; i < orItems.Count; i++)
 			{
-				sChildS = ((gcPredicate)orItems[i]).GetChildrenPredicates();
-				sChildren = sChildren + "(" +sChildS +")";
+				sChild = ((gcPredicate)orItems[i]).GetChildrenPredicates();
+				sChildren = sChildren + "(" +sChild +")";
 				if(i != orItems.Count - 1) sChildren += " or ";
 			}
 

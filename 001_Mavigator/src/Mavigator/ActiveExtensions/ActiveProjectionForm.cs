@@ -33,7 +33,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
 
         protected IList IDs; //Will contain the IDs that will be shown on the canvas, and the ones that are not shown yet
         protected IList IDsPassed; //Will contain the IDs which the user passed as an argument to this class
-        protected Font backgorundAxisFont;
+        protected Font backgroundAxisFont;
 
 		protected static Vertex staticSelectedVertex;
 
@@ -89,7 +89,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
 			grpGraph.BackgroundPaintSet += new BackgroundPaintHandler(grpGraph_BackgroundPaintSet);
 			//Add a mouse-up listener for showing a context menu after a right-click
 			grpGraph.MouseUpSet += new MouseUpSetHandler(grpGraph_MouseUpSet);
-			backgorundAxisFont = new Font(Font, FontStyle.Bold | FontStyle.Italic);
+			backgroundAxisFont = new Font(Font, FontStyle.Bold | FontStyle.Italic);
 		}
 
 		#region Events and Methods related to the drawing and positioning of objects
@@ -307,7 +307,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
 
 			// translate to the position of the scrollbar
 			Point p2 = caller.AutoScrollPosition;
-			g.TranslateTransform((float)p2.X, (float)p2.Y);
+			g.TranslateTransform(p2.X, p2.Y);
 
 			// scale graphics
 			g.ScaleTransform(caller.GetScale(), caller.GetScale());
@@ -336,8 +336,8 @@ namespace com.mt.Mavigator.ActiveExtensions {
             horizontalFormat.Alignment = StringAlignment.Far;
             horizontalFormat.LineAlignment = StringAlignment.Far;
 
-            g.DrawString(xAxisAttribute.Name, backgorundAxisFont, Brushes.Black, caller.BoundsNoScale, horizontalFormat);
-            g.DrawString(yAxisAttribute.Name, backgorundAxisFont, Brushes.Black, caller.BoundsNoScale, verticalFormat);
+            g.DrawString(xAxisAttribute.Name, backgroundAxisFont, Brushes.Black, caller.BoundsNoScale, horizontalFormat);
+            g.DrawString(yAxisAttribute.Name, backgroundAxisFont, Brushes.Black, caller.BoundsNoScale, verticalFormat);
 
 			// restore
 			g.EndContainer(container);
@@ -352,7 +352,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
             if ((theCell != null) && (theCell is Vertex) && (e.Button == MouseButtons.Right)) {
 				// create context menu
                 ContextMenu contextMenu = BuildMenuForVertex((Vertex)theCell);
-                contextMenu.Show((Control)sender, new Point(e.X, e.Y));
+                contextMenu.Show(sender, new Point(e.X, e.Y));
             }
 		}
 
@@ -415,11 +415,11 @@ namespace com.mt.Mavigator.ActiveExtensions {
 			//start a drag-drop only on Vertex class & left button
 
             if ((theCell is Vertex) && (e.Button == MouseButtons.Left)) {
-				AdObject obj = ((AdObject)((Vertex)theCell).UserObject);
+				AdObject obj = (AdObject)theCell.UserObject;
 
 				//create an object with the UniqueID of the object
                 TransporterAdUniqueID o = new TransporterAdUniqueID(obj.UniqueID);
-                DragDropEffects dde = sender.DoDragDrop(o, DragDropEffects.Move|DragDropEffects.Copy);
+                sender.DoDragDrop(o, DragDropEffects.Move|DragDropEffects.Copy);
             }
 		}
 
