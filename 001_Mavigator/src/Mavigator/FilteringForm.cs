@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using com.mt.AbstractDatabase2;
+using Odra.Store;
 
 namespace com.mt.Mavigator
 {
@@ -10,8 +11,8 @@ namespace com.mt.Mavigator
 	/// </summary>
 	public class FilteringForm : Form
 	{
-		private const int StringType = 1;
-		private const int BooleanType = 5;
+		private const int StringType = DataStore.STRING_TYPE;
+		private const int BooleanType = DataStore.BOOLEAN_TYPE;
 
 		private AdClass aClass;
 		private bool canceled = true;
