@@ -4,7 +4,7 @@ namespace Odra
 {
 	public class OCLI
 	{
-		private int CompilationMode = 0;
+		private int CompilationMode = Odra.BREAK_AFTER_EXECUTION;
 		private Odra Server = new Odra();
 		private bool PrettyResultPrintingMode = false;
 
@@ -68,23 +68,23 @@ namespace Odra
 				}
 				else if(command.Equals("break after parsing"))
 				{
-					CompilationMode = 1;
+					CompilationMode = Odra.BREAK_AFTER_PARSING;
 				}
 				else if(command.Equals("break after typechecking"))
 				{
-					CompilationMode = 2;
+					CompilationMode = Odra.BREAK_AFTER_TYPECHECKING;
 				}
 				else if(command.Equals("break after optimization"))
 				{
-					CompilationMode = 3;
+					CompilationMode = Odra.BREAK_AFTER_OPTIMIZATION;
 				}
 				else if(command.Equals("break after compilation"))
 				{
-					CompilationMode = 4;
+					CompilationMode = Odra.BREAK_AFTER_COMPILATION;
 				}
 				else if(command.Equals("break after execution"))
 				{
-					CompilationMode = 0;
+					CompilationMode = Odra.BREAK_AFTER_EXECUTION;
 				}
 				else if(command.Equals("output xml"))
 				{

@@ -63,91 +63,91 @@ namespace Odra
 
             datastore = new DataStore(100);
             OID dep = datastore.CreateSpiderObject(
-                    "Department", datastore.EntryID, 1);
+                    "Department", datastore.EntryID, DataStore.CREATE_UNDER);
 
-            datastore.CreateStringObject("Name", "Sales", dep, 1);
-            datastore.CreateStringObject("City", "Warsaw", dep, 1);
-            datastore.CreateIntegerObject("Established", 2004, dep, 1);
+            datastore.CreateStringObject("Name", "Sales", dep, DataStore.CREATE_UNDER);
+            datastore.CreateStringObject("City", "Warsaw", dep, DataStore.CREATE_UNDER);
+            datastore.CreateIntegerObject("Established", 2004, dep, DataStore.CREATE_UNDER);
 
             OID e1 = datastore.CreateSpiderObject(
-                    "Person", datastore.EntryID, 1);
-            datastore.CreateStringObject("Name", "Kowalski", e1, 1);
-            datastore.CreateIntegerObject("Age", 23, e1, 1);
+                    "Person", datastore.EntryID, DataStore.CREATE_UNDER);
+            datastore.CreateStringObject("Name", "Kowalski", e1, DataStore.CREATE_UNDER);
+            datastore.CreateIntegerObject("Age", 23, e1, DataStore.CREATE_UNDER);
 
             OID e2 = datastore.CreateSpiderObject(
-                    "Person", datastore.EntryID, 1);
-            datastore.CreateStringObject("Name", "Nowak", e2, 1);
-            datastore.CreateIntegerObject("Age", 53, e2, 1);
+                    "Person", datastore.EntryID, DataStore.CREATE_UNDER);
+            datastore.CreateStringObject("Name", "Nowak", e2, DataStore.CREATE_UNDER);
+            datastore.CreateIntegerObject("Age", 53, e2, DataStore.CREATE_UNDER);
 
             OID e3 = datastore.CreateSpiderObject(
-                    "Employee", datastore.EntryID, 1);
-            datastore.CreateReferenceObject("$super", e1, e3, 1);
-            datastore.CreateIntegerObject("Salary", 100, e3, 1);
-            datastore.CreateReferenceObject("WorksIn", dep, e3, 1);
+                    "Employee", datastore.EntryID, DataStore.CREATE_UNDER);
+            datastore.CreateReferenceObject("$super", e1, e3, DataStore.CREATE_UNDER);
+            datastore.CreateIntegerObject("Salary", 100, e3, DataStore.CREATE_UNDER);
+            datastore.CreateReferenceObject("WorksIn", dep, e3, DataStore.CREATE_UNDER);
 
             OID e4 = datastore.CreateSpiderObject(
-                    "Employee", datastore.EntryID, 1);
-            datastore.CreateReferenceObject("$super", e2, e4, 1);
-            datastore.CreateIntegerObject("Salary", 200, e4, 1);
-            datastore.CreateReferenceObject("WorksIn", dep, e4, 1);
+                    "Employee", datastore.EntryID, DataStore.CREATE_UNDER);
+            datastore.CreateReferenceObject("$super", e2, e4, DataStore.CREATE_UNDER);
+            datastore.CreateIntegerObject("Salary", 200, e4, DataStore.CREATE_UNDER);
+            datastore.CreateReferenceObject("WorksIn", dep, e4, DataStore.CREATE_UNDER);
 
             // bank danych
 
             metastore = new DataStore(50);
 
             OID Dep = metastore.CreateSpiderObject(
-                "Department", metastore.EntryID, 1);
+                "Department", metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, 1);
-            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, 1);
+            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("Name", 1, Dep, 1);
-            metastore.CreateIntegerObject("$min", 1, Dep, 1);
-            metastore.CreateIntegerObject("$max", 1, Dep, 1);
+            metastore.CreateIntegerObject("Name", DataStore.STRING_TYPE, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Dep, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("City", 1, Dep, 1);
-            metastore.CreateIntegerObject("$min", 1, Dep, 1);
-            metastore.CreateIntegerObject("$max", 1, Dep, 1);
+            metastore.CreateIntegerObject("City", DataStore.STRING_TYPE, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Dep, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("Established", 2, Dep, 1);
-            metastore.CreateIntegerObject("$min", 1, Dep, 1);
-            metastore.CreateIntegerObject("$max", 1, Dep, 1);
+            metastore.CreateIntegerObject("Established", DataStore.INTEGER_TYPE, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Dep, DataStore.CREATE_UNDER);
 
             OID Person = metastore.CreateSpiderObject(
-                "Person", metastore.EntryID, 1);
+                "Person", metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, 1);
-            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, 1);
+            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("Name", 1, Person, 1);
-            metastore.CreateIntegerObject("$min", 1, Person, 1);
-            metastore.CreateIntegerObject("$max", 1, Person, 1);
+            metastore.CreateIntegerObject("Name", DataStore.STRING_TYPE, Person, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Person, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Person, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("Age", 2, Person, 1);
-            metastore.CreateIntegerObject("$min", 1, Person, 1);
-            metastore.CreateIntegerObject("$max", 1, Person, 1);
+            metastore.CreateIntegerObject("Age", DataStore.INTEGER_TYPE, Person, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Person, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Person, DataStore.CREATE_UNDER);
 
             OID Employee = metastore.CreateSpiderObject(
-                "Employee", metastore.EntryID, 1);
+                "Employee", metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, 1);
-            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, 1);
+            metastore.CreateIntegerObject("$min", 0, metastore.EntryID, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", -1, metastore.EntryID, DataStore.CREATE_UNDER);
 
-            metastore.CreateReferenceObject("$super", Person, Employee, 1);
-            metastore.CreateIntegerObject("$min", 1, Employee, 1);
-            metastore.CreateIntegerObject("$max", 1, Employee, 1);
+            metastore.CreateReferenceObject("$super", Person, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 1, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Employee, DataStore.CREATE_UNDER);
 
-            metastore.CreateIntegerObject("Salary", 2, Employee, 1);
-            metastore.CreateIntegerObject("$min", 0, Employee, 1);
-            metastore.CreateIntegerObject("$max", 1, Employee, 1);
+            metastore.CreateIntegerObject("Salary", DataStore.INTEGER_TYPE, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 0, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Employee, DataStore.CREATE_UNDER);
 
-            metastore.CreateReferenceObject("WorksIn", Dep, Employee, 1);
-            metastore.CreateIntegerObject("$min", 0, Employee, 1);
-            metastore.CreateIntegerObject("$max", 1, Employee, 1);
+            metastore.CreateReferenceObject("WorksIn", Dep, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 0, Employee, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Employee, DataStore.CREATE_UNDER);
 
-            metastore.CreateReferenceObject("Employs", Employee, Dep, 1);
-            metastore.CreateIntegerObject("$min", 0, Dep, 1);
-            metastore.CreateIntegerObject("$max", 1, Dep, 1);
+            metastore.CreateReferenceObject("Employs", Employee, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$min", 0, Dep, DataStore.CREATE_UNDER);
+            metastore.CreateIntegerObject("$max", 1, Dep, DataStore.CREATE_UNDER);
         }
 
         public void PrintDatabase()

@@ -48,7 +48,7 @@ namespace Odra.Debug.Printers
 			Console.WriteLine("");
 		}
 
-		private void Print(OID curr, string indend)
+		private void Print(OID curr, string indent)
 		{
 			StoredObject obj = Data[curr.ID];
 
@@ -63,11 +63,11 @@ namespace Odra.Debug.Printers
 				if (MetabaseMode)
 					switch (val)
 					{
-						case 4: value = "Binary"; break;
-						case 5: value = "Boolean"; break;
-						case 2: value = "Integer"; break;
-						case 3: value = "Real"; break;
-						case 1: value = "String"; break;
+						case DataStore.BINARY_TYPE: value = "Binary"; break;
+						case DataStore.BOOLEAN_TYPE: value = "Boolean"; break;
+						case DataStore.INTEGER_TYPE: value = "Integer"; break;
+						case DataStore.REAL_TYPE: value = "Real"; break;
+						case DataStore.STRING_TYPE: value = "String"; break;
 						default: value = "Unknown type"; break;
 					}
 				else
@@ -77,23 +77,23 @@ namespace Odra.Debug.Printers
 				else if (obj.Name.Equals("$max")) Console.WriteLine((val == -1 ? "*" : "" + val) + "]");
 				else
 				{
-					Console.Write(s_id + indend + obj.Name + " = " + value);
+					Console.Write(s_id + indent + obj.Name + " = " + value);
 					if (!MetabaseMode) Console.WriteLine("");
 				}
 			}
 			else if (obj is StringObject)
 			{
-				Console.Write(s_id + indend + obj.Name + " = " + ((StringObject)obj).Value);
+				Console.Write(s_id + indent + obj.Name + " = " + ((StringObject)obj).Value);
 				if (!MetabaseMode) Console.WriteLine("");
 			}
 			else if (obj is DoubleObject)
 			{
-				Console.Write(s_id + indend + obj.Name + " = " + ((DoubleObject)obj).Value);
+				Console.Write(s_id + indent + obj.Name + " = " + ((DoubleObject)obj).Value);
 				if (!MetabaseMode) Console.WriteLine("");
 			}
 			else if (obj is BinaryObject)
 			{
-				Console.Write(s_id + indend + obj.Name + " = " + ((BinaryObject)obj).Value);
+				Console.Write(s_id + indent + obj.Name + " = " + ((BinaryObject)obj).Value);
 				if (!MetabaseMode) Console.WriteLine("");
 			}
 			else if (obj is ReferenceObject)
@@ -101,21 +101,21 @@ namespace Odra.Debug.Printers
 				OID maybe_oid = ((ReferenceObject)obj).Value;
 				string maybe_name = maybe_oid.Store.RetrieveObjectName(maybe_oid);
 				if (MetabaseMode)
-					Console.Write(s_id + indend + obj.Name + " = ref " + maybe_name);
+					Console.Write(s_id + indent + obj.Name + " = ref " + maybe_name);
 				else
-					Console.Write(s_id + indend + obj.Name + " = -> " + maybe_oid.ID);
+					Console.Write(s_id + indent + obj.Name + " = -> " + maybe_oid.ID);
 				if (!MetabaseMode) Console.WriteLine("");
 			}
 			else if (obj is SpiderObject)
 			{
 				OID[] children = ((SpiderObject)obj).GetChildren();
-				Console.WriteLine(s_id + indend + obj.Name + " = {");
+				Console.WriteLine(s_id + indent + obj.Name + " = {");
 				for (int i = 0; i < children.Length; i++)
-					Print(children[i], indend + " ");
+					Print(children[i], indent + " ");
 				if (MetabaseMode)
-					Console.Write(indend + "}");
+					Console.Write(indent + "}");
 				else
-					Console.WriteLine("".PadRight(padding) + indend + " }");
+					Console.WriteLine("".PadRight(padding) + indent + " }");
 			}
 		}
 	}

@@ -26,29 +26,29 @@ namespace Odra.Debug.Printers {
 			Console.WriteLine("</result>");
 		}
 
-		private void Print(Result res, string indend, bool names) {
+		private void Print(Result res, string indent, bool names) {
 
 			if (res is CollectionResult) {
 				foreach (Result r in (CollectionResult)res)
-					Print(r, indend + "", false);
+					Print(r, indent + "", false);
 			} else
 			if (res is StringResult)
-				Console.WriteLine(indend + ((StringResult)res).Value);
+				Console.WriteLine(indent + ((StringResult)res).Value);
 			else
 			if (res is IntegerResult)
-				Console.WriteLine(indend + ((IntegerResult)res).Value);
+				Console.WriteLine(indent + ((IntegerResult)res).Value);
 			else
 			if (res is DoubleResult)
-				Console.WriteLine(indend + ((DoubleResult)res).Value);
+				Console.WriteLine(indent + ((DoubleResult)res).Value);
 			else
 			if (res is BooleanResult)
-				Console.WriteLine(indend + ((BooleanResult)res).Value);
+				Console.WriteLine(indent + ((BooleanResult)res).Value);
 			else
 			if (res is BinderResult) {
 				BinderResult b = (BinderResult)res;
-				Console.WriteLine(indend + "<" + b.Name + ">");
-				Print(b.Value, indend + " ", false);
-				Console.WriteLine(indend + "</" + b.Name + ">");
+				Console.WriteLine(indent + "<" + b.Name + ">");
+				Print(b.Value, indent + " ", false);
+				Console.WriteLine(indent + "</" + b.Name + ">");
 			} else
 			if (res is ReferenceResult) {
 				OID id = ((ReferenceResult)res).Value;
@@ -64,43 +64,43 @@ namespace Odra.Debug.Printers {
 				}
 
 				switch (type) {
-					case 3 : {
-						Console.WriteLine(indend + pre + id.Store.RetrieveStringObjectValue(id) + post);
+					case DataStore.STRING_OBJECT : {
+						Console.WriteLine(indent + pre + id.Store.RetrieveStringObjectValue(id) + post);
 						break;
 					}
-					case 1 : {
-						Console.WriteLine(indend + pre + id.Store.RetrieveIntegerObjectValue(id) + post);
+					case DataStore.INTEGER_OBJECT : {
+						Console.WriteLine(indent + pre + id.Store.RetrieveIntegerObjectValue(id) + post);
 						break;
 					}
-					case 2 : {
-						Console.WriteLine(indend + pre + id.Store.RetrieveDoubleObjectValue(id) + post);
+					case DataStore.DOUBLE_OBJECT : {
+						Console.WriteLine(indent + pre + id.Store.RetrieveDoubleObjectValue(id) + post);
 						break;
 					}
-					case 8 : {
-						Console.WriteLine(indend + pre + "?" + post);
+					case DataStore.PROCEDURE_OBJECT : {
+						Console.WriteLine(indent + pre + "?" + post);
 						break;
 					}
-					case 7 : {
-						Console.WriteLine(indend + pre + id.Store.RetrieveBooleanObjectValue(id) + post);
+					case DataStore.BOOLEAN_OBJECT : {
+						Console.WriteLine(indent + pre + id.Store.RetrieveBooleanObjectValue(id) + post);
 						break;
 					}
-					case 6 : {
+					case DataStore.BINARY_OBJECT : {
 						throw new OCLIException("Cannot print binary values.");
 					}
-					case 5 : {
+					case DataStore.REFERENCE_OBJECT : {
 						if (name.Equals("$super"))
 							Print(new ReferenceResult(id.Store
-								.RetrieveReferenceObjectValue(id)), indend, names);
+								.RetrieveReferenceObjectValue(id)), indent, names);
 						else
-							Console.WriteLine(indend + pre + "?" + post);
+							Console.WriteLine(indent + pre + "?" + post);
 						break;
 					}
-					case 4 : {
+					case DataStore.SPIDER_OBJECT : {
 						OID[] values = id.Store.RetrieveSpiderObjectValue(id);
 						name = id.Store.RetrieveObjectName(id);
 						
 						foreach (OID el in values)
-							Print(new ReferenceResult(el), indend + "", true);
+							Print(new ReferenceResult(el), indent + "", true);
 						break;
 					}
 					default : {
@@ -116,7 +116,7 @@ namespace Odra.Debug.Printers {
 					((StructResult)res).GetStructValues();
 
 				while (enumerator.MoveNext())
-					Print((Result)enumerator.Current, indend + "", false);
+					Print((Result)enumerator.Current, indent + "", false);
 
 			} else
 				Console.WriteLine("Unknown result");

@@ -22,52 +22,52 @@ namespace Odra.Debug.Printers {
 			Print(res, "");
 		}
 
-		private void Print(Result res, string indend) {
+		private void Print(Result res, string indent) {
 
 			if (res is CollectionResult) {
 				if (res is BagResult)
-					Console.WriteLine(indend + "bag {");
+					Console.WriteLine(indent + "bag {");
 				else
-					Console.WriteLine(indend + "sequence {");
+					Console.WriteLine(indent + "sequence {");
 				
 				foreach (Result r in (CollectionResult)res)
-					Print(r, indend + " ");
+					Print(r, indent + " ");
 
-				Console.WriteLine(indend + "}");
+				Console.WriteLine(indent + "}");
 			} else
 			if (res is StringResult)
-				Console.WriteLine(indend + ((StringResult)res).Value);
+				Console.WriteLine(indent + ((StringResult)res).Value);
 			else
 			if (res is IntegerResult)
-				Console.WriteLine(indend + ((IntegerResult)res).Value);
+				Console.WriteLine(indent + ((IntegerResult)res).Value);
 			else
 			if (res is DoubleResult)
-				Console.WriteLine(indend + ((DoubleResult)res).Value);
+				Console.WriteLine(indent + ((DoubleResult)res).Value);
 			else
 			if (res is BooleanResult)
-				Console.WriteLine(indend + ((BooleanResult)res).Value);
+				Console.WriteLine(indent + ((BooleanResult)res).Value);
 			else
 			if (res is BinderResult) {
 				BinderResult b = (BinderResult)res;
-				Console.WriteLine(indend + "binder {");
-				Print(b.Value, indend + " ");
-				Console.WriteLine(indend + "} as " + b.Name);
+				Console.WriteLine(indent + "binder {");
+				Print(b.Value, indent + " ");
+				Console.WriteLine(indent + "} as " + b.Name);
 			} else
 			if (res is ReferenceResult) {
-				Console.WriteLine(indend + "-> " + ((ReferenceResult)res).Value.ID);
+				Console.WriteLine(indent + "-> " + ((ReferenceResult)res).Value.ID);
 
 			} else
 			if (res is StructResult) {
-				Console.WriteLine(indend + "struct {");
+				Console.WriteLine(indent + "struct {");
 
 				IEnumerator enumerator =
 					((StructResult)res).GetStructValues();
 
 				while (enumerator.MoveNext())
-					Print((Result)enumerator.Current, indend + " ");
+					Print((Result)enumerator.Current, indent + " ");
 
 				
-				Console.WriteLine(indend + "}");
+				Console.WriteLine(indent + "}");
 
 			} else
 				Console.WriteLine("Unknown result");

@@ -28,13 +28,13 @@ namespace Odra.SBQL.QueryResult
 		public override bool Equals(Result res)
 		{
 			if (!(res is BagResult)) return false;
-			BagResult bagjr = (BagResult) res;
-			if (bagjr.CountValues()!=this.CountValues()) return false;
+			BagResult bag = (BagResult) res;
+			if (bag.CountValues()!=this.CountValues()) return false;
 			// the order does not count: each value is matched with an equal value of this bag not matched yet
 			bool[] matched = new bool[this.CountValues()];
-			for (int i=0;i<bagjr.CountValues();i++)
+			for (int i=0;i<bag.CountValues();i++)
 			{
-				Result res1 = bagjr.GetValueAt(i);
+				Result res1 = bag.GetValueAt(i);
 				int j = 0;
 				while (j < matched.Length && (matched[j] || !res1.Equals(this.GetValueAt(j)))) j++;
 				if (j == matched.Length) return false;

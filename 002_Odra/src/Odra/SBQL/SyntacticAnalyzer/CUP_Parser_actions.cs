@@ -446,10 +446,10 @@ namespace Odra.SBQL.SyntacticAnalyzer
         case 42:
           {
             ActualParameter RESULT = null;
-      		int singleActualParamterleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
-      		int singleActualParamterright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
-      		ActualParameter singleActualParamter = (ActualParameter)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
-      RESULT =singleActualParamter;	
+      		int singleActualParameterleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
+      		int singleActualParameterright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
+      		ActualParameter singleActualParameter = (ActualParameter)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
+      RESULT =singleActualParameter;	
       lhs = new Symbol(24,((Symbol)stack.elementAt(CUP_Parser_top-0)).left,((Symbol)stack.elementAt(CUP_Parser_top-0)).right,RESULT);
           }
         return lhs;
@@ -612,10 +612,10 @@ namespace Odra.SBQL.SyntacticAnalyzer
         case 29:
           {
             Expression RESULT = null;
-      		int standApSttmentleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
-      		int standApSttmentright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
-      		Expression standApSttment = (Expression)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
-      RESULT = standApSttment;	
+      		int createProcExprleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
+      		int createProcExprright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
+      		Expression createProcExpr = (Expression)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
+      RESULT = createProcExpr;	
       lhs = new Symbol(20,((Symbol)stack.elementAt(CUP_Parser_top-0)).left,((Symbol)stack.elementAt(CUP_Parser_top-0)).right,RESULT);
           }
         return lhs;
@@ -742,10 +742,10 @@ namespace Odra.SBQL.SyntacticAnalyzer
         case 19:
           {
             Statement RESULT = null;
-      		int seqeunceleft = ((Symbol)stack.elementAt(CUP_Parser_top-1)).left;
-      		int seqeunceright = ((Symbol)stack.elementAt(CUP_Parser_top-1)).right;
-      		Statement seqeunce = (Statement)((Symbol) stack.elementAt(CUP_Parser_top-1)).Value;
-      RESULT =seqeunce;	
+      		int sequenceleft = ((Symbol)stack.elementAt(CUP_Parser_top-1)).left;
+      		int sequenceright = ((Symbol)stack.elementAt(CUP_Parser_top-1)).right;
+      		Statement sequence = (Statement)((Symbol) stack.elementAt(CUP_Parser_top-1)).Value;
+      RESULT =sequence;	
       lhs = new Symbol(19,((Symbol)stack.elementAt(CUP_Parser_top-2)).left,((Symbol)stack.elementAt(CUP_Parser_top-0)).right,RESULT);
           }
         return lhs;
@@ -754,10 +754,10 @@ namespace Odra.SBQL.SyntacticAnalyzer
         case 18:
           {
             Statement RESULT = null;
-      		int seqeunceKeyleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
-      		int seqeunceKeyright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
-      		Statement seqeunceKey = (Statement)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
-      RESULT =seqeunceKey;	
+      		int sequenceKeyleft = ((Symbol)stack.elementAt(CUP_Parser_top-0)).left;
+      		int sequenceKeyright = ((Symbol)stack.elementAt(CUP_Parser_top-0)).right;
+      		Statement sequenceKey = (Statement)((Symbol) stack.elementAt(CUP_Parser_top-0)).Value;
+      RESULT =sequenceKey;	
       lhs = new Symbol(14,((Symbol)stack.elementAt(CUP_Parser_top-0)).left,((Symbol)stack.elementAt(CUP_Parser_top-0)).right,RESULT);
           }
         return lhs;

@@ -57,7 +57,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 6;
+			return DataStore.BINARY_OBJECT;
 		}
 	}
 
@@ -73,7 +73,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 7;
+			return DataStore.BOOLEAN_OBJECT;
 		}
 	}
 
@@ -97,7 +97,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 2;
+			return DataStore.DOUBLE_OBJECT;
 		}
 	}
 
@@ -114,7 +114,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 1;
+			return DataStore.INTEGER_OBJECT;
 		}
 	}
 
@@ -130,7 +130,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 8;
+			return DataStore.PROCEDURE_OBJECT;
 		}
 	}
 
@@ -146,7 +146,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 5;
+			return DataStore.REFERENCE_OBJECT;
 		}
 	}
 
@@ -229,7 +229,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 4;
+			return DataStore.SPIDER_OBJECT;
 		}
 	}
 
@@ -245,7 +245,7 @@ namespace Odra.Store.StoredObjects
 
 		public override int GetObjectType()
 		{
-			return 3;
+			return DataStore.STRING_OBJECT;
 		}
 	}
 }

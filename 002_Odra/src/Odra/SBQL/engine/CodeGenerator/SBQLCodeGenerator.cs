@@ -152,27 +152,27 @@ namespace Odra.SBQL.Engine.CodeGenerator
 			{
 				switch(expr.O.V) 
 				{
-					case Terminals.Operator.PLUS: type = (int)Instruction.AddI;
+					case Terminals.Operator.PLUS: type = Instruction.AddI;
 						break;
-					case Terminals.Operator.MINUS: type = (int)Instruction.SubI;
+					case Terminals.Operator.MINUS: type = Instruction.SubI;
 						break;
-					case Terminals.Operator.TIMES: type = (int)Instruction.MulI;
+					case Terminals.Operator.TIMES: type = Instruction.MulI;
 						break;
-					case Terminals.Operator.DIVIDE: type = (int)Instruction.DivI;
+					case Terminals.Operator.DIVIDE: type = Instruction.DivI;
 						break;
-					case Terminals.Operator.GREATER: type = (int)Instruction.GrI;
+					case Terminals.Operator.GREATER: type = Instruction.GrI;
 						break;
-					case Terminals.Operator.LOWER: type = (int)Instruction.LoI;
+					case Terminals.Operator.LOWER: type = Instruction.LoI;
 						break;
-					case Terminals.Operator.GREATEREQUALS: type = (int)Instruction.GreI;
+					case Terminals.Operator.GREATEREQUALS: type = Instruction.GreI;
 						break;
-					case Terminals.Operator.LOWEREQUALS: type = (int)Instruction.LoeI;
+					case Terminals.Operator.LOWEREQUALS: type = Instruction.LoeI;
 						break;
-					case Terminals.Operator.EQUALS: type = (int)Instruction.EqI;
+					case Terminals.Operator.EQUALS: type = Instruction.EqI;
 						break;
-					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeI;
+					case Terminals.Operator.NOTEQUALS: type = Instruction.NeI;
 						break;
-					case Terminals.Operator.MODULO: type = (int)Instruction.ModI;
+					case Terminals.Operator.MODULO: type = Instruction.ModI;
 						break;
 					default: throw new ImplementationException("Unsupported operation on integer values.");
 				}
@@ -181,27 +181,27 @@ namespace Odra.SBQL.Engine.CodeGenerator
 			{
 				switch(expr.O.V) 
 				{
-					case Terminals.Operator.PLUS: type = (int)Instruction.AddD;
+					case Terminals.Operator.PLUS: type = Instruction.AddD;
 						break;
-					case Terminals.Operator.MINUS: type = (int)Instruction.SubD;
+					case Terminals.Operator.MINUS: type = Instruction.SubD;
 						break;
-					case Terminals.Operator.GREATER: type = (int)Instruction.GrD;
+					case Terminals.Operator.GREATER: type = Instruction.GrD;
 						break;
-					case Terminals.Operator.LOWER: type = (int)Instruction.LoD;
+					case Terminals.Operator.LOWER: type = Instruction.LoD;
 						break;
-					case Terminals.Operator.GREATEREQUALS: type = (int)Instruction.GreD;
+					case Terminals.Operator.GREATEREQUALS: type = Instruction.GreD;
 						break;
-					case Terminals.Operator.LOWEREQUALS: type = (int)Instruction.LoeD;
+					case Terminals.Operator.LOWEREQUALS: type = Instruction.LoeD;
 						break;
-					case Terminals.Operator.EQUALS: type = (int)Instruction.EqD;
+					case Terminals.Operator.EQUALS: type = Instruction.EqD;
 						break;
-					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeD;
+					case Terminals.Operator.NOTEQUALS: type = Instruction.NeD;
 						break;
-					case Terminals.Operator.MODULO: type = (int)Instruction.ModD;
+					case Terminals.Operator.MODULO: type = Instruction.ModD;
 						break;
-					case Terminals.Operator.TIMES: type = (int)Instruction.MulD;
+					case Terminals.Operator.TIMES: type = Instruction.MulD;
 						break;
-					case Terminals.Operator.DIVIDE: type = (int)Instruction.DivD;
+					case Terminals.Operator.DIVIDE: type = Instruction.DivD;
 						break;
 					default: throw new ImplementationException("Unsupported operation on real values.");
 				}
@@ -210,11 +210,11 @@ namespace Odra.SBQL.Engine.CodeGenerator
 			{
 				switch(expr.O.V) 
 				{
-					case Terminals.Operator.PLUS: type = (int)Instruction.AddS;
+					case Terminals.Operator.PLUS: type = Instruction.AddS;
 						break;
-					case Terminals.Operator.EQUALS: type = (int)Instruction.EqS;
+					case Terminals.Operator.EQUALS: type = Instruction.EqS;
 						break;
-					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeS;
+					case Terminals.Operator.NOTEQUALS: type = Instruction.NeS;
 						break;
 					default: throw new CodeGeneratorException("Unsupported operation on string values.");
 				}
@@ -223,13 +223,13 @@ namespace Odra.SBQL.Engine.CodeGenerator
 			{
 				switch(expr.O.V) 
 				{
-					case Terminals.Operator.EQUALS: type = (int)Instruction.EqB;
+					case Terminals.Operator.EQUALS: type = Instruction.EqB;
 						break;
-					case Terminals.Operator.NOTEQUALS: type = (int)Instruction.NeB;
+					case Terminals.Operator.NOTEQUALS: type = Instruction.NeB;
 						break;
-					case Terminals.Operator.AND: type = (int)Instruction.AndB;
+					case Terminals.Operator.AND: type = Instruction.AndB;
 						break;
-					case Terminals.Operator.OR: type = (int)Instruction.OrB;
+					case Terminals.Operator.OR: type = Instruction.OrB;
 						break;
 					default: throw new CodeGeneratorException("Unsupported operation on boolean values.");
 				}

@@ -83,25 +83,25 @@ namespace Odra.SBQL.Engine.Interpreter
             FetchFormalParameters(callfpars, expr.P2);
 
             BindingResult macros = IdTable.Bind(macro_name);
-            ArrayList defifpars = null;	// the formal parameters of the procedure found
+            ArrayList deffpars = null;	// the formal parameters of the procedure found
             for (int i = 0; i < macros.Count; i++)
             {
                 if (!(macros[i] is ReferenceResult)) continue;
                 OID oid = ((ReferenceResult)macros[i]).Value;
                 int type = ObjectStore.RetrieveObjectTypeId(oid);
-                if (type != 8) continue;
+                if (type != DataStore.PROCEDURE_OBJECT) continue;
                 proc = (ProcedureDeclaration)oid.Store.RetrieveProcedureObjectValue(oid);
 
-                defifpars = new ArrayList();
-                FetchFormalParameters(defifpars, proc.H.P);
-                if (callfpars.Count != defifpars.Count) proc = null;
+                deffpars = new ArrayList();
+                FetchFormalParameters(deffpars, proc.H.P);
+                if (callfpars.Count != deffpars.Count) proc = null;
                 else
                 {
                     for (int j = 0; j < callfpars.Count; j++)
                     {
                         SingleFormalParameter callfpar = (SingleFormalParameter)callfpars[j];
-                        SingleFormalParameter defifpar = (SingleFormalParameter)defifpars[j];
-                        if (!callfpar.T.EqualsType(defifpar.T)) { proc = null;  break; }
+                        SingleFormalParameter deffpar = (SingleFormalParameter)deffpars[j];
+                        if (!callfpar.T.EqualsType(deffpar.T)) { proc = null;  break; }
                     }
                     if (proc != null) break;                        
                 }
@@ -112,7 +112,7 @@ namespace Odra.SBQL.Engine.Interpreter
             // bind the arguments, evaluated by P1 in order, to the names of the procedure's own formal parameters
             IdTable.OpenScope();
             for (int i = callfpars.Count - 1; i >= 0; i--)
-                IdTable.Enter(((SingleFormalParameter)defifpars[i]).I1.V, Qres.Pop());
+                IdTable.Enter(((SingleFormalParameter)deffpars[i]).I1.V, Qres.Pop());
             proc.S.Accept(this, null);
             IdTable.CloseScope();
 
@@ -190,9 +190,9 @@ namespace Odra.SBQL.Engine.Interpreter
 
         public override object Visit(CreateProcedureExpression expr, object attr)
         {
-            OID prod_oid = ObjectStore.CreateProcedureObject(expr.D.H.I.V, expr.D, ObjectStore.EntryID, Odra.Store.DataModel.RelationsType.OneToMany);
+            OID proc_oid = ObjectStore.CreateProcedureObject(expr.D.H.I.V, expr.D, ObjectStore.EntryID, Odra.Store.DataModel.RelationsType.OneToMany);
             MetaStore.CreateProcedureObject(expr.D.H.I.V, expr.D, MetaStore.EntryID, Odra.Store.DataModel.RelationsType.OneToMany);
-            Qres.Push(new ReferenceResult(prod_oid));
+            Qres.Push(new ReferenceResult(proc_oid));
             return null;
         }
 
@@ -413,91 +413,91 @@ namespace Odra.SBQL.Engine.Interpreter
 
             switch (expr.O)
             {
-                case /*OP_OR*/ 24:
+                case Instruction.OrB:
                     Qres.Push(new BooleanResult(((BooleanResult)op1).Value || ((BooleanResult)op2).Value));
                     return null;
-                case /*OP_AND*/ 25:
+                case Instruction.AndB:
                     Qres.Push(new BooleanResult(((BooleanResult)op1).Value && ((BooleanResult)op2).Value));
                     return null;
-                case /*OP_PLUS_INT*/ 1:
+                case Instruction.AddI:
                     Qres.Push(new IntegerResult(((IntegerResult)op1).Value + ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_PLUS_STRING*/ 9:
+                case Instruction.AddS:
                     Qres.Push(new StringResult(((StringResult)op1).Value + ((StringResult)op2).Value));
                     return null;
-                case /*OP_PLUS_REAL*/ 2:
+                case Instruction.AddD:
                     Qres.Push(new DoubleResult(((DoubleResult)op1).Value + ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_MINUS_INT*/ 3:
+                case Instruction.SubI:
                     Qres.Push(new IntegerResult(((IntegerResult)op1).Value - ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_MINUS_REAL*/ 4:
+                case Instruction.SubD:
                     Qres.Push(new DoubleResult(((DoubleResult)op1).Value - ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_GREAT_INT*/ 10:
+                case Instruction.GrI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value > ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_GREAT_REAL*/ 11:
+                case Instruction.GrD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value > ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_LESS_INT*/ 14:
+                case Instruction.LoI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value < ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_LESS_REAL*/ 15:
+                case Instruction.LoD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value < ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_GR_EQ_INT*/ 12:
+                case Instruction.GreI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value >= ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_GR_EQ_REAL*/ 13:
+                case Instruction.GreD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value >= ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_LESS_EQ_INT*/ 16:
+                case Instruction.LoeI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value <= ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_LESS_EQ_REAL*/ 17:
+                case Instruction.LoeD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value <= ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_EQUAL_INT*/ 21:
+                case Instruction.EqI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value == ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_EQUAL_REAL*/ 19:
+                case Instruction.EqD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value == ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_EQUAL_BOOL*/ 20:
+                case Instruction.EqB:
                     Qres.Push(new BooleanResult(((BooleanResult)op1).Value == ((BooleanResult)op2).Value));
                     return null;
-                case /*OP_EQUAL_STRING*/ 18:
+                case Instruction.EqS:
                     Qres.Push(new BooleanResult(((StringResult)op1).Value.Equals(((StringResult)op2).Value)));
                     return null;
-                case /*OP_NOT_EQUAL_STRING*/ 26:
+                case Instruction.NeS:
                     Qres.Push(new BooleanResult(!((StringResult)op1).Value.Equals(((StringResult)op2).Value)));
                     return null;
-                case /*OP_NOT_EQUAL_REAL*/ 27:
+                case Instruction.NeD:
                     Qres.Push(new BooleanResult(((DoubleResult)op1).Value != ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_NOT_EQUAL_BOOL*/ 28:
+                case Instruction.NeB:
                     Qres.Push(new BooleanResult(((BooleanResult)op1).Value != ((BooleanResult)op2).Value));
                     return null;
-                case /*OP_NOT_EQUAL_INT*/ 29:
+                case Instruction.NeI:
                     Qres.Push(new BooleanResult(((IntegerResult)op1).Value != ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_DIVIDE_INT*/ 7:
+                case Instruction.DivI:
                     Qres.Push(new DoubleResult((double)((IntegerResult)op1).Value / (double)((IntegerResult)op2).Value));
                     return null;
-                case /*OP_DIVIDE_REAL*/ 8:
+                case Instruction.DivD:
                     Qres.Push(new DoubleResult(((DoubleResult)op1).Value / ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_MULTIPLY_INT*/ 5:
+                case Instruction.MulI:
                     Qres.Push(new IntegerResult(((IntegerResult)op1).Value * ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_MULTIPLY_REAL*/ 6:
+                case Instruction.MulD:
                     Qres.Push(new DoubleResult(((DoubleResult)op1).Value * ((DoubleResult)op2).Value));
                     return null;
-                case /*OP_MODULO_INT*/ 22:
+                case Instruction.ModI:
                     Qres.Push(new IntegerResult(((IntegerResult)op1).Value % ((IntegerResult)op2).Value));
                     return null;
-                case /*OP_MODULO_REAL*/ 23:
+                case Instruction.ModD:
                     Qres.Push(new DoubleResult(((DoubleResult)op1).Value % ((DoubleResult)op2).Value));
                     return null;
                 default:
@@ -513,25 +513,25 @@ namespace Odra.SBQL.Engine.Interpreter
             Result res = null;
             switch (tid)
             {
-                case 3:
+                case DataStore.STRING_OBJECT:
                     res = new StringResult(ObjectStore.RetrieveStringObjectValue(opres.Value));
                     break;
-                case 1:
+                case DataStore.INTEGER_OBJECT:
                     res = new IntegerResult(ObjectStore.RetrieveIntegerObjectValue(opres.Value));
                     break;
-                case 2:
+                case DataStore.DOUBLE_OBJECT:
                     res = new DoubleResult(ObjectStore.RetrieveDoubleObjectValue(opres.Value));
                     break;
-                case 7:
+                case DataStore.BOOLEAN_OBJECT:
                     res = new BooleanResult(ObjectStore.RetrieveBooleanObjectValue(opres.Value));
                     break;
-                case 6:
+                case DataStore.BINARY_OBJECT:
                     throw new ImplementationException("Under construction.");
-                case 5:
+                case DataStore.REFERENCE_OBJECT:
                     throw new ImplementationException("Under construction.");
-                case 4:
+                case DataStore.SPIDER_OBJECT:
                     throw new ImplementationException("Under construction.");
-                case 8:
+                case DataStore.PROCEDURE_OBJECT:
                     ProcedureDeclaration proc = (ProcedureDeclaration)ObjectStore.RetrieveProcedureObjectValue(opres.Value);
                     proc.S.Accept(this, null);
                     break;
@@ -715,7 +715,7 @@ namespace Odra.SBQL.Engine.Interpreter
                 OID oid = ((ReferenceResult)res).Value;
                 switch (oid.Store.RetrieveObjectTypeId(oid))
                 {
-                    case 4:
+                    case DataStore.SPIDER_OBJECT:
                         OID[] spider = oid.Store.RetrieveSpiderObjectValue(oid);
                         foreach (OID sub in spider)
                         {
@@ -723,7 +723,7 @@ namespace Odra.SBQL.Engine.Interpreter
                             IdTable.Enter(subname, new ReferenceResult(sub));
                         }
                         break;
-                    case 5:
+                    case DataStore.REFERENCE_OBJECT:
                         OID suboid = oid.Store.RetrieveReferenceObjectValue(oid);
                         string refname = suboid.Store.RetrieveObjectName(suboid);
                         IdTable.Enter(refname, new ReferenceResult(suboid));
