@@ -92,7 +92,6 @@ namespace Odra.MTDatabase {
       IList linkIds = new ArrayList();
 
       for (int i = 0; i < spiderVals.Length; i++) {
-        int idType = dataStore.RetrieveObjectTypeId(spiderVals[i]);
         string nameAtr = dataStore.RetrieveObjectName(spiderVals[i]);
         if (nameAtr == associationName) { // yes it is an association
           Store.OID refVal = dataStore.RetrieveReferenceObjectValue(spiderVals[i]);
@@ -112,22 +111,22 @@ namespace Odra.MTDatabase {
     private string GetAnyValueAsString(Store.OID id) {
       int type = dataStore.RetrieveObjectTypeId(id);
       switch (type) {
-        case 6: { // binary
+        case Store.DataStore.BINARY_OBJECT: {
             return "<Binary>";
           }
-        case 7: { // boolean
+        case Store.DataStore.BOOLEAN_OBJECT: {
             bool val = dataStore.RetrieveBooleanObjectValue(id);
             return Convert.ToString(val);
           }
-        case 1: { // integer
+        case Store.DataStore.INTEGER_OBJECT: {
             int val = dataStore.RetrieveIntegerObjectValue(id);
             return Convert.ToString(val);
           }
-        case 2: { // real
+        case Store.DataStore.DOUBLE_OBJECT: {
             double val = dataStore.RetrieveDoubleObjectValue(id);
             return Convert.ToString(val);
           }
-        case 3: { // string
+        case Store.DataStore.STRING_OBJECT: {
             string val = dataStore.RetrieveStringObjectValue(id);
             return val; // no conx
           }
