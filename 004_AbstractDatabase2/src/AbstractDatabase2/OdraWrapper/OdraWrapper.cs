@@ -30,10 +30,10 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			this.uniqueID = uniqueID;
 			metaClassID = wrapper.GetClassID(uniqueID);
 			AdClass metaClass = (AdClass)((com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme)wrapper.MetaData).GetItem(metaClassID);
-			Odra.Store.OID tyid = wrapper.Database.CreateOIDBasedOnUniqueID(Convert.ToInt32(uniqueID.StringValue));
+			Odra.Store.OID objectOid = wrapper.Database.CreateOIDBasedOnUniqueID(Convert.ToInt32(uniqueID.StringValue));
 			for (int i = 0; i < metaClass.Attributes.Length; i++)
 			{
-				System.Collections.IList attValues = wrapper.Database.GetObjectAttributeValues(tyid, metaClass.Attributes[i].Name);
+				System.Collections.IList attValues = wrapper.Database.GetObjectAttributeValues(objectOid, metaClass.Attributes[i].Name);
 				foreach (string o in attValues)
 				{
 					AdAttributeValue atr1 = new AdOdraAttributeValue(metaClass.Attributes[i].UniqueID, o);
@@ -95,14 +95,14 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			get
 			{
-				AdAttributeValue[] linkBuffer = new AdAttributeValue[attributesValues.Count];
+				AdAttributeValue[] valueBuffer = new AdAttributeValue[attributesValues.Count];
 				int i = 0;
 				foreach(AdAttributeValue item in attributesValues)
 				{
-					linkBuffer[i] = item;
+					valueBuffer[i] = item;
 					i++;
 				}
-				return linkBuffer;
+				return valueBuffer;
 			}
 		}
 		override public string ToString()
@@ -140,7 +140,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			get
 			{
-				if (type == 3 || type == 2)
+				if (type == Odra.Store.DataStore.REAL_TYPE || type == Odra.Store.DataStore.INTEGER_TYPE)
 					return true;
 				else
 					return false;
@@ -150,7 +150,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			get
 			{
-				if (type == 1)
+				if (type == Odra.Store.DataStore.STRING_TYPE)
 					return true;
 				else
 					return false;
@@ -513,7 +513,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 
 	#endregion AdOdraItem
 
-	#region AdOdraMetaClassFilter
+	#region AdOdraCriterionFilter
 	public class AdOdraCriterionFilter : AdCriterionFilter
 	{
 		private string whereClause;
@@ -533,7 +533,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			get { return metaClass; }
 		}
 	}
-	#endregion AdOdraMetaClassFilter
+	#endregion AdOdraCriterionFilter
 
 	
 
@@ -687,7 +687,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		{
 			byte[] buffer = new byte[data.Length]; 
 			string userfile = GetUserFileName(userLogin);			
-			data.Seek(0, 0);			
+			data.Seek(0, SeekOrigin.Begin);			
 			data.Read(buffer, 0, (int)(data.Length));
 			FileStream file = new FileStream(userfile, FileMode.Create);
 			file.Write(buffer, 0, (int)data.Length);			
@@ -910,7 +910,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			{
 				string filter = "";
 				string query = "";
-				AdUniqueID metaClassID = (((AdCriterionFilter)Criterion).MetaClass);
+				AdUniqueID metaClassID = ((AdCriterionFilter)Criterion).MetaClass;
 				AdClass metaClass = (AdClass)((com.mt.AbstractDatabase2.OdraWrapper.VirtualScheme)MetaData).GetItem(metaClassID);
 				filter = ((AdCriterionFilter)Criterion).WhereClause;
 				// filter is empty so gives query to get all object of given meta class
@@ -957,8 +957,8 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		public AdUniqueID GetClassID(AdUniqueID objectID)
 		{
 			int id = Convert.ToInt32(objectID.StringValue);
-			Odra.Store.OID tyid = database.CreateOIDBasedOnUniqueID(Convert.ToInt32(id));			
-			string className = database.dataStore.RetrieveObjectName(tyid);
+			Odra.Store.OID objectOid = database.CreateOIDBasedOnUniqueID(id);			
+			string className = database.dataStore.RetrieveObjectName(objectOid);
 			foreach( AdClass o in currentVirtualScheme.Classes )
 				if( o.Name == className )
 					return o.UniqueID;
@@ -982,8 +982,8 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 				// get object with given id
 				if( label != null )
 				{
-					Odra.Store.OID tyid = database.CreateOIDBasedOnUniqueID(Convert.ToInt32(id.StringValue));					
-					System.Collections.IList labels = database.GetObjectAttributeValues(tyid, label.Name);
+					Odra.Store.OID objectOid = database.CreateOIDBasedOnUniqueID(Convert.ToInt32(id.StringValue));					
+					System.Collections.IList labels = database.GetObjectAttributeValues(objectOid, label.Name);
 					labelString = (string)labels[0];
 				}
 				else

@@ -35,16 +35,16 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 		static void InitializeTypes()
 		{
 			VirtualScheme.Types_NameToValue.Clear(); VirtualScheme.Types_ValueToName.Clear();
-			VirtualScheme.Types_NameToValue.Add("DataStore.STRING_TYPE", 1);
-			VirtualScheme.Types_ValueToName.Add(1, "DataStore.STRING_TYPE");
-			VirtualScheme.Types_NameToValue.Add("DataStore.REAL_TYPE", 3);
-			VirtualScheme.Types_ValueToName.Add(3, "DataStore.REAL_TYPE");
-			VirtualScheme.Types_NameToValue.Add("DataStore.BINARY_TYPE", 4);
-			VirtualScheme.Types_ValueToName.Add(4, "DataStore.BINARY_TYPE");
-			VirtualScheme.Types_NameToValue.Add("DataStore.BOOLEAN_TYPE", 5);
-			VirtualScheme.Types_ValueToName.Add(5, "DataStore.BOOLEAN_TYPE");
-			VirtualScheme.Types_NameToValue.Add("DataStore.INTEGER_TYPE", 2);
-			VirtualScheme.Types_ValueToName.Add(2, "DataStore.INTEGER_TYPE");
+			VirtualScheme.Types_NameToValue.Add("DataStore.STRING_TYPE", Odra.Store.DataStore.STRING_TYPE);
+			VirtualScheme.Types_ValueToName.Add(Odra.Store.DataStore.STRING_TYPE, "DataStore.STRING_TYPE");
+			VirtualScheme.Types_NameToValue.Add("DataStore.REAL_TYPE", Odra.Store.DataStore.REAL_TYPE);
+			VirtualScheme.Types_ValueToName.Add(Odra.Store.DataStore.REAL_TYPE, "DataStore.REAL_TYPE");
+			VirtualScheme.Types_NameToValue.Add("DataStore.BINARY_TYPE", Odra.Store.DataStore.BINARY_TYPE);
+			VirtualScheme.Types_ValueToName.Add(Odra.Store.DataStore.BINARY_TYPE, "DataStore.BINARY_TYPE");
+			VirtualScheme.Types_NameToValue.Add("DataStore.BOOLEAN_TYPE", Odra.Store.DataStore.BOOLEAN_TYPE);
+			VirtualScheme.Types_ValueToName.Add(Odra.Store.DataStore.BOOLEAN_TYPE, "DataStore.BOOLEAN_TYPE");
+			VirtualScheme.Types_NameToValue.Add("DataStore.INTEGER_TYPE", Odra.Store.DataStore.INTEGER_TYPE);
+			VirtualScheme.Types_ValueToName.Add(Odra.Store.DataStore.INTEGER_TYPE, "DataStore.INTEGER_TYPE");
 		}
 
 		public AdItem GetItem(AdUniqueID id)
