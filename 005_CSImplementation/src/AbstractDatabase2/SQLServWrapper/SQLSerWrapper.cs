@@ -32,10 +32,10 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		/// Opens a connection and parses the metadata from SQL Server 
 		/// database.
 		/// </summary>
-		/// <param name="string dbHost">Name of the host.</param>
-		/// <param name="string dbName">Name of the database.</param>
-		/// <param name="string Login">Login name of user.</param>
-		/// <param name="string Password">Login password.</param>
+		/// <param name="dbHost">Name of the host.</param>
+		/// <param name="dbName">Name of the database.</param>
+		/// <param name="Login">Login name of user.</param>
+		/// <param name="Password">Login password.</param>
 		public
 		void Open(string dbHost, string dbName, string Login, string Password)
 		{
@@ -80,7 +80,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		IList GetClassesID( AdUniqueID id)
 		{
-			return (IList) null;
+			return null;
 		}
 		/// <summary>
 		/// Creates an ADO.NET dataadapter and retrieves the names of tables from 
@@ -97,8 +97,6 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			SqlDataAdapter dataAdapter = new SqlDataAdapter("SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' ORDER BY TABLE_TYPE", activeConnection);
 			DataTable myTable = new DataTable();
 			dataAdapter.Fill(myTable);
-			DataSet ds = new DataSet();
-			SqlDataAdapter da = new SqlDataAdapter();
 
 			classes = new ArrayList();
 			String className;
@@ -147,12 +145,12 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		}
 		public Image DefaultIcon
 		{
-			get { return (Image)null; }
+			get { return null; }
 		}
 
 		public Image DefaultIconForObjects
 		{
-			get { return (Image)null; }
+			get { return null; }
 		}
 
 		public AdMetaData MetaData
@@ -199,36 +197,36 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			ref int ReturnedDeep,
 			Int32 MaximumNumberOfObjects)
 		{
-			return (IList)null;
+			return null;
 		}
 		public
 		AdObject GetObject(AdUniqueID id)
 		{
-			return (AdObject)null;
+			return null;
 		}
 
 		public
 		IList GetLabels(IList UniqueIDs)
 		{
-			return (IList)null;
+			return null;
 		}
 
 		public
 		IList GetObjectsIDs(AdCriterion Criterion)
 		{
-			return (IList)null;
+			return null;
 		}
 
 		public
 		IList GetObjectsIDs(IList IDs, AdCriterion Criterion)
 		{
-			return (IList)null;
+			return null;
 		}
 
 		public
 		AdUniqueID GetClassID(AdUniqueID objectID)
 		{
-			return (AdUniqueID)null;
+			return null;
 		}
 
 		public
@@ -239,13 +237,13 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		AdItem GetLocalItem(AdUniqueID ID)
 		{
-			return (AdItem)null;
+			return null;
 		}
 
 		public
 		IList GetObjectsIDs(IList IDs, AdAssociation Association)
 		{
-			return (IList)null;
+			return null;
 		}
 
 		public
@@ -271,7 +269,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		Stream GetUserData(String userLogin, String userPass)
 		{
-			return (Stream)null;
+			return null;
 		}
 
 		public

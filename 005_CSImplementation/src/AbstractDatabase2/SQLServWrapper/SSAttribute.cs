@@ -4,7 +4,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 {
 	/// <summary>
 	/// External representation of the Attribute memeber variable for each SSClass item.
-	/// </summary
+	/// </summary>
 	[Serializable]
 	public class SSAttribute : SSItem, AdAttribute, AdItem
 
@@ -16,9 +16,9 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 	    /// <summary>
 	    /// Constructs SQLS Attribute.
  	    /// </summary>
-	    ///<param name String name of attribute.></param>
-	    ///<param Boolean true if the attirbute is searchable.></param>
-	    ///<param AdUniqueID>unique id in order to identify class the attribute is contained within></param>
+	    ///<param name="name">String name of attribute.</param>
+	    ///<param name="searchable">Boolean true if the attribute is searchable.</param>
+	    ///<param name="metaClass">AdUniqueID: unique id in order to identify class the attribute is contained within</param>
 	    public 
 		SSAttribute(
 			String name,
@@ -87,7 +87,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		String[] Dictionary
 		{
-			get { return (String[])null; }
+			get { return null; }
 		}
 
 		public override

@@ -9,7 +9,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 {
 	/// <summary>
 	/// External representation of database table.
-	/// </summary
+	/// </summary>
 	[Serializable]
 	public class SSClass : SSItem, AdClass, AdItem
 	{
@@ -26,8 +26,8 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		/// as well as creating a Reader in order to determine whether the field itself is
 		/// key or not. 
 		/// </summary>
-		///<param SqlConnection><obtain connection from open() in wrapper></param>
-		///<param String>Name of the table that class is representing></param>
+		///<param name="connection">SqlConnection: obtain connection from open() in wrapper</param>
+		///<param name="tableName">String: name of the table that class is representing</param>
 		public
 		SSClass(
 			SqlConnection connection,
@@ -107,13 +107,13 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		Image Icon
 		{
-			get { return (Image)null; }
+			get { return null; }
 		}
 
 		public
 		Image IconForObject
 		{
-			get { return (Image)null; }
+			get { return null; }
 		}
 
 		public

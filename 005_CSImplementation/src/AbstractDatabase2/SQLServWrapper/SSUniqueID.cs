@@ -4,7 +4,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 {
 	/// <summary>
 	/// External representation of attribute unique id.
-	/// </summary
+	/// </summary>
 	[Serializable]
 	public class SSUniqueID : AdUniqueID
 	{
@@ -13,7 +13,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		/// <summary>
 		/// Constructs unique id.
 		/// </summary>
-		///<param Stri><ng that contains name of class></param>
+		///<param name="stringValue">String that contains name of class</param>
 		///<return>Returns unique id.</return>
 		///          
 		public 
