@@ -11,9 +11,6 @@ namespace com.mt.Mavigator
 	/// </summary>
 	public class FilteringForm : Form
 	{
-		private const int StringType = DataStore.STRING_TYPE;
-		private const int BooleanType = DataStore.BOOLEAN_TYPE;
-
 		private AdClass aClass;
 		private bool canceled = true;
 		private ComboBox cmbAttribute;
@@ -67,9 +64,9 @@ namespace com.mt.Mavigator
 		public string GetValueText()
 		{
 			string value = txtValue.Text.Trim();
-			if (SelectedAttribute != null && SelectedAttribute.TypeI == StringType)
+			if (SelectedAttribute != null && SelectedAttribute.TypeI == DataStore.STRING_TYPE)
 				return "\"" + value.Trim('"') + "\"";
-			if (SelectedAttribute != null && SelectedAttribute.TypeI == BooleanType)
+			if (SelectedAttribute != null && SelectedAttribute.TypeI == DataStore.BOOLEAN_TYPE)
 				return value.ToLower();
 			return value;
 		}
@@ -80,7 +77,7 @@ namespace com.mt.Mavigator
 			object selected = cmbOperator.SelectedItem;
 			cmbOperator.Items.Clear();
 			cmbOperator.Items.AddRange(new object[] { "=", "<>" });
-			if (SelectedAttribute != null && SelectedAttribute.TypeI != StringType && SelectedAttribute.TypeI != BooleanType)
+			if (SelectedAttribute != null && SelectedAttribute.TypeI != DataStore.STRING_TYPE && SelectedAttribute.TypeI != DataStore.BOOLEAN_TYPE)
 				cmbOperator.Items.AddRange(new object[] { "<", ">" });
 			cmbOperator.SelectedItem = selected;
 			if (cmbOperator.SelectedIndex < 0)
