@@ -498,7 +498,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
             CalculateAttributesMinMax();
             //Update the objects positions
             UpdateObjectsLocations();
-            Refresh();
+            grpGraph.Refresh();
         }
 	}
 }
