@@ -93,23 +93,8 @@ namespace Odra.SBQL.Engine.TypeChecker
         {
             decl.Signature = (Signature)decl.E.Accept(this, null);
 
-            // An argument is passed by value: like an operand, a collection is made single and a reference dereferenced
-            int line = decl.E.Line; int column = decl.E.Column;
-            if (decl.Signature.IsCollection())
-            {
-                decl.ReplaceChild(decl.E, new ToSingleExpression(decl.E));
-                decl.E.Signature = (Signature)decl.Signature.Clone();
-                decl.E.Signature.ToSingle();
-                decl.E.SetPos(line, column);
-                decl.Signature = decl.E.Signature;
-            }
-            if (decl.Signature is ReferenceSignature)
-            {
-                decl.ReplaceChild(decl.E, new DereferenceExpression(decl.E));
-                decl.E.Signature = InferDereferencedSignature(((ReferenceSignature)decl.Signature).Value);
-                decl.E.SetPos(line, column);
-                decl.Signature = decl.E.Signature;
-            }
+            // An argument is passed by value, like an operand
+            decl.Signature = ToSingleValue(decl, decl.E, decl.Signature);
             return decl.Signature;
         }
 
@@ -466,22 +451,7 @@ namespace Odra.SBQL.Engine.TypeChecker
             Signature sig = (Signature)expr.E.Accept(this, null);
             for (; sig is BinderSignature; sig = ((BinderSignature)sig).Value) ;
 
-            int line = expr.E.Line; int column = expr.E.Column;
-            if (sig.IsCollection())
-            {
-                expr.ReplaceChild(expr.E, new ToSingleExpression(expr.E));
-                expr.E.Signature = (Signature)sig.Clone();
-                expr.E.Signature.ToSingle();
-                expr.E.SetPos(line, column);
-                sig = expr.E.Signature;
-            }
-            if (sig is ReferenceSignature)
-            {
-                expr.ReplaceChild(expr.E, new DereferenceExpression(expr.E));
-                expr.E.Signature = InferDereferencedSignature(((ReferenceSignature)sig).Value);
-                expr.E.SetPos(line, column);
-                sig = expr.E.Signature;
-            }
+            sig = ToSingleValue(expr, expr.E, sig);
 
             if (!(sig is ValueSignature) || !(((ValueSignature)sig).ValueType is IntegerTypeDenoter || ((ValueSignature)sig).ValueType is RealTypeDenoter))
                 throw new Exceptions.TypeCheckerException("Operator '" + expr.O.Spell() + "' cannot be applied to a non-numeric operand", expr.Line, expr.Column);
@@ -805,6 +775,32 @@ namespace Odra.SBQL.Engine.TypeChecker
             IdTable.Enter("<>", StdEnvironment.NotEqualsIntRealDecl);
             IdTable.Enter("<>", StdEnvironment.NotEqualsRealIntDecl);
 
+        }
+
+        // An operand or argument of signature sig becomes one value: a collection is made single and a reference
+        // dereferenced, each by a node put between parent and e; returns the value's signature
+        private Signature ToSingleValue(AbstractSyntaxTree parent, Expression e, Signature sig)
+        {
+            int line = e.Line; int column = e.Column;
+            if (sig.IsCollection())
+            {
+                Expression single = new ToSingleExpression(e);
+                parent.ReplaceChild(e, single);
+                single.Signature = (Signature)sig.Clone();
+                single.Signature.ToSingle();
+                single.SetPos(line, column);
+                e = single;
+                sig = single.Signature;
+            }
+            if (sig is ReferenceSignature)
+            {
+                Expression dereference = new DereferenceExpression(e);
+                parent.ReplaceChild(e, dereference);
+                dereference.Signature = InferDereferencedSignature(((ReferenceSignature)sig).Value);
+                dereference.SetPos(line, column);
+                sig = dereference.Signature;
+            }
+            return sig;
         }
 
         private Signature InferDereferencedSignature(OID oid)
