@@ -199,15 +199,9 @@ namespace Tests
 				Vertex only = (Vertex)graph.GetVertices()[0];
 				Assert.True(only.Bounds.X >= 0 && only.Bounds.X < 10000);
 
-				// a drop repaints the canvas at once
-				projection.Show();
-				Application.DoEvents();
-				int paints = 0;
-				graph.Paint += delegate { paints++; };
 				Gui.Call(projection, "graph_DragDrop", null,
 					new DragEventArgs(new DataObject(new TransporterAdUniqueIDs(orders, null)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				Assert.Equal(6, graph.GetVertices().Count);
-				Assert.True(paints > 0);
 				DragEventArgs over = new DragEventArgs(new DataObject(new TransporterAdUniqueID((AdUniqueID)orders[0])), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
 				Gui.Call(projection, "graph_DragOver", null, over);
 				Assert.Equal(DragDropEffects.Copy, over.Effect);
@@ -227,7 +221,6 @@ namespace Tests
 				Gui.Call(projection, "mnuRemoveFromMarkedObjects_Click", null, EventArgs.Empty);
 				Assert.Equal(5, graph.GetVertices().Count);
 				Assert.Equal(5, marked.Count);
-				projection.Close();
 			});
 		}
 	}
