@@ -351,44 +351,9 @@ namespace Odra.SBQL.Engine.TypeChecker
             for (; leftSig is BinderSignature; leftSig = ((BinderSignature)leftSig).Value) ;
             for (; rightSig is BinderSignature; rightSig = ((BinderSignature)rightSig).Value) ;
 
-            // ToSingle transform
-            int line; int column;
-            if (leftSig.IsCollection())
-            {
-                line = expr.E1.Line; column = expr.E1.Column;
-                expr.ReplaceChild(expr.E1, new ToSingleExpression(expr.E1));
-                expr.E1.Signature = (Signature)leftSig.Clone();
-                expr.E1.Signature.ToSingle();
-                expr.E1.SetPos(line, column);
-                leftSig = expr.E1.Signature;
-            }
-            if (rightSig.IsCollection())
-            {
-                line = expr.E2.Line; column = expr.E2.Column;
-                expr.ReplaceChild(expr.E2, new ToSingleExpression(expr.E2));
-                expr.E2.Signature = (Signature)rightSig.Clone();
-                expr.E2.Signature.ToSingle();
-                expr.E2.SetPos(line, column);
-                rightSig = expr.E2.Signature;
-            }
-
-            // Dereference
-            if (leftSig is ReferenceSignature)
-            {
-                line = expr.E1.Line; column = expr.E1.Column;
-                expr.ReplaceChild(expr.E1, new DereferenceExpression(expr.E1));
-                expr.E1.Signature = InferDereferencedSignature(((ReferenceSignature)leftSig).Value);
-                expr.E1.SetPos(line, column);
-                leftSig = expr.E1.Signature;
-            }
-            if (rightSig is ReferenceSignature)
-            {
-                line = expr.E2.Line; column = expr.E2.Column;
-                expr.ReplaceChild(expr.E2, new DereferenceExpression(expr.E2));
-                expr.E2.Signature = InferDereferencedSignature(((ReferenceSignature)rightSig).Value);
-                expr.E2.SetPos(line, column);
-                rightSig = expr.E2.Signature;
-            }
+            // ToSingle transform and dereference
+            leftSig = ToSingleValue(expr, expr.E1, leftSig);
+            rightSig = ToSingleValue(expr, expr.E2, rightSig);
 
             // Sprawdzenie czy sa wartosci referencyjne i zlozone
             if (leftSig is ComplexObjRefSignature || rightSig is ComplexObjRefSignature)
@@ -426,6 +391,7 @@ namespace Odra.SBQL.Engine.TypeChecker
                 throw new Exceptions.TypeCheckerException("Operator '" + expr.O.Spell() + "' cannot be applied to operands of type '" +
                 leftType.Spell() + "' and '" + rightType.Spell() + "'", expr.Line, expr.Column);
 
+            int line; int column;
             if (opDecl.LeftArgCoercion != null)
             {
                 line = expr.E1.Line; column = expr.E1.Column;
