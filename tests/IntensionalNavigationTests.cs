@@ -269,7 +269,8 @@ namespace Tests
 		[Fact]
 		public void SchemeDropDownChangesTheCurrentScheme()
 		{
-			Gui.Run(delegate { Gui.Call(form, "mnuVirtualScheme_Click", new MenuItem("Northwind - Customers and Employees"), EventArgs.Empty); });
+			// zoomed in, the graph is rebuilt without being painted half-filled
+			Gui.Run(delegate { graph.SetScale(3f); Gui.Call(form, "mnuVirtualScheme_Click", new MenuItem("Northwind - Customers and Employees"), EventArgs.Empty); });
 			Assert.Equal("Northwind - Customers and Employees", frame.Database.CurrentScheme.Name);
 			Assert.Equal(2, graph.GetVertices().Count);
 			Assert.Single(graph.GetEdges());

@@ -61,7 +61,9 @@ namespace com.mt.Mavigator
 			IList classes = mainFrame.Database.MetaData.Classes;
 			int index = 0;
 
-			Image image = Image.FromFile(MainFrame.GeneralDataPath + @"basket.gif");
+			Image image;
+			using (Image file = Image.FromFile(MainFrame.GeneralDataPath + @"basket.gif"))
+				image = new Bitmap(file);
 			imageList.Images.Add(image);
 			index = 1;
 

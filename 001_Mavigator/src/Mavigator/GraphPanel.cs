@@ -295,7 +295,7 @@ namespace com.mt.Mavigator
 			Vertex v = new Vertex(this, point, label, userObject, image);
 			vertices.Add(v);
 			boundsNoScale = Rectangle.Union(boundsNoScale,v.Bounds);
-			this.AutoScrollMinSize= new Size(boundsNoScale.Right, boundsNoScale.Bottom);
+			this.AutoScrollMinSize= new Size((int)(boundsNoScale.Right*currentScale),(int)(boundsNoScale.Bottom*currentScale));
 			return v;
 		}
 

@@ -276,6 +276,7 @@ namespace com.mt.Mavigator
 				{
 					components.Dispose();
 				}
+				defaultFont.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -316,6 +317,7 @@ namespace com.mt.Mavigator
 
 				g.EndContainer(gc);
 				g.Transform = startState;
+				startState.Dispose();
 
 			}
 		}

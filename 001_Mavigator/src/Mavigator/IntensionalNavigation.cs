@@ -228,7 +228,7 @@ namespace com.mt.Mavigator
         private void AddAnimationVertex()
         {
             // Prislusny casovac se zastavi
-            if (timer != null) timer.Enabled = false;
+            if (timer != null) timer.Dispose();
 
             // A vertex that the stopped animation left hidden is shown again
             foreach (Vertex v in graph.GetVertices()) v.Visible = true;
@@ -257,7 +257,7 @@ namespace com.mt.Mavigator
             timerCount--;
             if ((timer != null) && (timerCount < 1))
             {
-                timer.Enabled = false;
+                timer.Dispose();
                 timer = null;
                 if (vertexToAnimate != null)
                 {
@@ -279,7 +279,7 @@ namespace com.mt.Mavigator
             {
                 if (timer != null)
                 {
-                    timer.Enabled = false;
+                    timer.Dispose();
                     timer = null;
                 }
             }
@@ -303,8 +303,10 @@ namespace com.mt.Mavigator
 		private void ChangeVirtualScheme(string nameOfTheScheme)
 		{
 			((com.mt.VirtualScheme.VirtualSchemesManager)mainFrame.Database).SetActiveVirtualScheme(nameOfTheScheme);
+			graph.BeginUpdate();
 			graph.Clear();
 			FillInGraph();
+			graph.EndUpdate();
 			btnCurrentVirtualScheme.Text = mainFrame.Database.CurrentScheme.Name;
 			graph.Invalidate();
 		}
@@ -873,6 +875,11 @@ namespace com.mt.Mavigator
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				if (timer != null)
+				{
+					timer.Dispose();
+					timer = null;
 				}
 			}
 			base.Dispose( disposing );

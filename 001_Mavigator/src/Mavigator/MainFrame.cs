@@ -514,14 +514,14 @@ namespace com.mt.Mavigator {
 
 		public static float GetInterval() {
 			long timer = 0;
-			float previous = 0;
+			long previous = 0;
 			QueryPerformanceCounter(ref timer);
 
 			if (previousTimer == 0) {
 				previousTimer = timer;
 				return -1;
 			}
-			previous = (float)previousTimer;
+			previous = previousTimer;
 			previousTimer = timer;
 			return ((float)(timer-previous)) * timerFactor;
 		}
@@ -859,7 +859,9 @@ namespace com.mt.Mavigator {
 				string resource_name = profile.GetValue(section, entry, null);
 				if (resource_name != null) {
 					// add image to image list and tag
-					System.Drawing.Image pic = System.Drawing.Image.FromFile(IconsPath + resource_name);
+					System.Drawing.Image pic;
+					using (System.Drawing.Image file = System.Drawing.Image.FromFile(IconsPath + resource_name))
+						pic = new System.Drawing.Bitmap(file);
 					toolBar.ImageList.Images.Add(pic);
 					int index = toolBar.ImageList.Images.Count - 1;
 					for (int i = 0; i < toolBar.Buttons.Count; i++)

@@ -132,6 +132,7 @@ namespace com.mt.Mavigator
 				format.Alignment = StringAlignment.Center;
 				format.LineAlignment = StringAlignment.Center;
 				g.DrawString(str, font, Brushes.White, bound, format );
+				format.Dispose();
 
 				for(int i = 0; i < creatingPoints.Length; i++)
 					g.FillRectangle(Brushes.Blue, creatingPoints[i]);

@@ -329,6 +329,7 @@ namespace com.mt.Mavigator.ActiveExtensions {
                 g.DrawLine(p, 0, j, caller.BoundsNoScale.Right, j);
                 j = j + diffY;
 			}
+			p.Dispose();
 
             //Write the x-axis
             StringFormat verticalFormat = new StringFormat(StringFormatFlags.DirectionVertical);
@@ -338,10 +339,13 @@ namespace com.mt.Mavigator.ActiveExtensions {
 
             g.DrawString(xAxisAttribute.Name, backgroundAxisFont, Brushes.Black, caller.BoundsNoScale, horizontalFormat);
             g.DrawString(yAxisAttribute.Name, backgroundAxisFont, Brushes.Black, caller.BoundsNoScale, verticalFormat);
+            verticalFormat.Dispose();
+            horizontalFormat.Dispose();
 
 			// restore
 			g.EndContainer(container);
 			g.Transform = prev;
+			prev.Dispose();
 		}
 
 		#endregion
