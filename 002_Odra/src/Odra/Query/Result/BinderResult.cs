@@ -33,7 +33,7 @@ namespace Odra.SBQL.QueryResult
 		{
 			if (!(res is BinderResult)) return false;
 			BinderResult binder = (BinderResult) res;
-			return binder.Value.Equals(Value);
+			return binder.Name == Name && binder.Value.Equals(Value);
 		}
 	}
 }

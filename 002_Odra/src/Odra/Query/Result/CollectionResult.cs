@@ -20,7 +20,7 @@ namespace Odra.SBQL.QueryResult
 		/// </summary>
 		public CollectionResult(CollectionResult col)
 		{
-			Values = col.Values;
+			Values = new ArrayList(col.Values);
 		}
 
 		/// <summary>

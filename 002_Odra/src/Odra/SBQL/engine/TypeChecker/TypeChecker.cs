@@ -509,6 +509,8 @@ namespace Odra.SBQL.Engine.TypeChecker
             BindingResult namebind = IdTable.Bind(expr.L.V);
             if (namebind.Count == 0)
               throw new Exceptions.TypeCheckerException("Unknown identifier " + expr.L.V, expr.Line, expr.Column);
+            if (!(namebind[0] is Signature))
+              throw new Exceptions.TypeCheckerException(expr.L.V + " is not a value", expr.Line, expr.Column);
 
             Signature sign = (Signature)namebind[0];
             if (namebind.Count > 1)
