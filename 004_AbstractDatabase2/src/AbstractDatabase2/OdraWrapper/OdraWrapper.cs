@@ -447,7 +447,7 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 
 		public AdOdraLink(AdUniqueID metaAssociationID, AdUniqueID source, AdUniqueID targetID, AdUniqueID reverseLinkID)
 		{
-			uniqueID = new AdOdraUniqueID(metaAssociationID.StringValue + source.StringValue + targetID.StringValue);
+			uniqueID = new AdOdraUniqueID(metaAssociationID.StringValue + "$" + source.StringValue + "$" + targetID.StringValue);
 			this.metaAssociationID = metaAssociationID;
 			this.source = source;
 			this.targetID = targetID;			
@@ -732,12 +732,18 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
 			Trace.WriteLine("Current directory: " + Directory.GetCurrentDirectory());
 			// Read all sections
-			ReadLabelsForObjects(xml);		
-			ReadClassLocations(xml);
-			ReadClassImages(xml);
-			ReadObjectsImages(xml);			
-			Directory.SetCurrentDirectory(previousDirectory);
-			Trace.Unindent();
+			try
+			{
+				ReadLabelsForObjects(xml);		
+				ReadClassLocations(xml);
+				ReadClassImages(xml);
+				ReadObjectsImages(xml);			
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(previousDirectory);
+				Trace.Unindent();
+			}
 			Trace.WriteLine("Reloading config file: " + fileName + " - Done");				
 		}
 	

@@ -70,8 +70,8 @@ namespace com.mt.AbstractDatabase2.OdraWrapper
 			Stack parentNodes = new Stack();
 			Hashtable fromNameToClass = new Hashtable();
 			string parentNodeTop = null;
-			FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-			XmlTextReader xmlReader = new XmlTextReader(fileStream, XmlNodeType.Element, null);
+			using FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+			using XmlTextReader xmlReader = new XmlTextReader(fileStream, XmlNodeType.Element, null);
 			while (xmlReader.Read())
 			{
 				switch (xmlReader.NodeType)
