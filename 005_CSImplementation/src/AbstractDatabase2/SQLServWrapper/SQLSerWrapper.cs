@@ -57,7 +57,8 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 			Trace.WriteLine("Opening...");
 			activeConnection = new SqlConnection(connectionString.ConnectionString);
 			activeConnection.Open();
-			ReadMetadata();
+			try { ReadMetadata(); }
+			catch { CleanUp(); throw; }
 			Trace.WriteLine(activeConnection.ServerVersion);
 			Trace.WriteLine("Opening...done");
 

@@ -51,7 +51,7 @@ namespace com.mt.AbstractDatabase2.SQLServWrapper
 		public
 		Boolean Searchable
 		{
-			get { return true; }
+			get { return searchable; }
 		}
 
 		public
