@@ -279,7 +279,7 @@ namespace Odra.MTDatabase {
     }
     //---
     public static OdraMTDatabase Load(string fileName) {
-      FileStream s = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
+      using FileStream s = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
       OdraMTDatabase ret = Load(s);
       s.Close();
       return ret;
@@ -298,7 +298,7 @@ namespace Odra.MTDatabase {
     }
     //---
     public static OdraMTDatabase LoadDataStores(string fileName) {
-      FileStream s = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
+      using FileStream s = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None);
       OdraMTDatabase ret = LoadDataStores(s);
       s.Close();
       return ret;
@@ -310,7 +310,7 @@ namespace Odra.MTDatabase {
     }
     //--
     public void Save(string fileName) {
-      FileStream s = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+      using FileStream s = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
       Save(s);
       s.Close();
     }
@@ -323,7 +323,7 @@ namespace Odra.MTDatabase {
     }
     //--
     public void SaveDataStores(string fileName) {
-      FileStream s = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+      using FileStream s = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
       SaveDataStores(s);
       s.Close();
     }
@@ -347,7 +347,7 @@ namespace Odra.MTDatabase {
       Hashtable associations = new Hashtable();
 
       Encoding encoding = Encoding.ASCII;
-      XmlTextWriter w = new XmlTextWriter(fileName, encoding);
+      using XmlTextWriter w = new XmlTextWriter(fileName, encoding);
       w.Formatting = Formatting.Indented;
       w.WriteStartElement("VirtualScheme");
       w.WriteComment("Virtual Scheme Definition file");
